@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Achievement identifiers; None is the only defined value.
+/// </summary>
+public enum AchievementsIds
+{
+    None = 0,
+}

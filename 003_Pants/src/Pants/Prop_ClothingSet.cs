@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace Pants
+{
+    /// <summary>
+    /// Count equals the number of values before it, None included.
+    /// </summary>
+    public enum ClothingColors
+    {
+        None,
+        Red,
+        Green,
+        Yellow,
+        Blue,
+        Count,
+    }
+
+    public enum ClothingType
+    {
+        None,
+        Shirt,
+        Socks,
+        Pants,
+        Count,
+    }
+}

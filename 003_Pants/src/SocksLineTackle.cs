@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to LineTackle; it exists as a separate component type.
+/// </summary>
+public class SocksLineTackle : LineTackle
+{
+
+
+}
