@@ -254,7 +254,7 @@ public class CharacterAnimator : MonoBehaviour
             torsoStyle = baseStyle;
             armsStyle = baseStyle;
         }
-        if (clothingInfo.ShirtColor != ClothingCombinations.OutfitColorType.White)
+        if (clothingInfo.ShirtColor != ClothingCombinations.ShirtColor.White)
         {
             // The enum value is used as an index into OutfitColors, so the colour order there must
             // match OutfitColorType.
@@ -329,7 +329,7 @@ public class CharacterAnimator : MonoBehaviour
             pelvisStyle = baseStyle;
             legsStyle = baseStyle;
         }
-        if (clothingInfo.PantsColor != ClothingCombinations.OutfitColorType.White)
+        if (clothingInfo.PantsColor != ClothingCombinations.PantsColor.White)
         {
             pelvis.color = ClothingCombinations.OutfitColors[(int)clothingInfo.PantsColor];
             if (clothingInfo.PantsStyle != ClothingCombinations.PantsStyle.Short)
@@ -388,7 +388,7 @@ public class CharacterAnimator : MonoBehaviour
         {
             feetStyle = baseStyle;
         }
-        if (clothingInfo.SocksColor != ClothingCombinations.OutfitColorType.White)
+        if (clothingInfo.SocksColor != ClothingCombinations.SocksColor.White)
         {
             feet.color = ClothingCombinations.OutfitColors[(int)clothingInfo.SocksColor];
         }

@@ -24,6 +24,7 @@ public class ClothingCombinations: MonoBehaviour
 		Yellow,
 		Count,
 		Any = -1,
+		Base = White,
 	}
 	
 	public enum PantsColor
@@ -35,6 +36,7 @@ public class ClothingCombinations: MonoBehaviour
 		Yellow,
 		Count,
 		Any = -1,
+		Base = White,
 	}
 
 	public enum SocksColor
@@ -46,6 +48,7 @@ public class ClothingCombinations: MonoBehaviour
 		Yellow,
 		Count,
 		Any = -1,
+		Base = White,
 	}
 
 	/// <summary>
@@ -63,6 +66,7 @@ public class ClothingCombinations: MonoBehaviour
 		/// Unlike the other Any members this is 99, not -1, and OutfitHash writes the raw number.
 		/// </summary>
 		Any = 99,
+		Base = Naked,
 	}
 	
 	public enum PantsStyle
@@ -73,6 +77,7 @@ public class ClothingCombinations: MonoBehaviour
 		Count,
 		Special,
 		Any = -1,
+		Base = Naked,
 	}
 
 	public enum SocksStyle
@@ -82,6 +87,7 @@ public class ClothingCombinations: MonoBehaviour
 		Count,
 		Special,
 		Any = -1,
+		Base = Naked,
 	}
 	
 	public enum ShirtPattern

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Pants.Game;
 
 /// <summary>
 /// Android ad backend. Banners go through the registered vendors in order and end with in-house
@@ -445,7 +444,7 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 						}
 					} else {
 						RefreshInHouseAd();
-						AdvertisingManager.StartRefreshInHouseAdCoroutine(); // kick off the ad refresh timers
+						Pants.Game.AdvertisingManager.StartRefreshInHouseAdCoroutine(); // kick off the ad refresh timers
 					}
 				} else {
 					// the banner is not destroyed but it is not placed at the center of the camera, don't refresh the ad
@@ -582,7 +581,7 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 							}
 						} else {
 							RefreshInHouseAd();
-							AdvertisingManager.StartRefreshInHouseAdCoroutine(); // kick off the ad refresh timers
+							Pants.Game.AdvertisingManager.StartRefreshInHouseAdCoroutine(); // kick off the ad refresh timers
 						}
 					} else {
 						// the banner is not destroyed but it is not placed where it was before, don't refresh the ad
@@ -690,7 +689,7 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 	private void HideInHouseBannerAd(bool destroy) {
 		// This method moves all ads off screen.
 		if (destroy) {
-			AdvertisingManager.StopRefreshInHouseAdCoroutine(); // stop the ad refresh timers
+			Pants.Game.AdvertisingManager.StopRefreshInHouseAdCoroutine(); // stop the ad refresh timers
 			_currentBannerAdVendor = _registeredBannerAdVendors[0];
 			_vendorAdHidden = false;
 			_inHouseAdHidden = false;

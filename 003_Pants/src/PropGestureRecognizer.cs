@@ -2,20 +2,6 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// States a gesture recognizer can be in 
-/// Possible is the resting state the recognizers return to after a gesture
-/// </summary>
-public enum PropGestureRecognizerState : byte
-{
-    Possible,
-    Began,
-    Changed,
-    Cancelled,
-    Failed,
-    Ended,
-}
-
-/// <summary>
 /// The gesture recognizer is the base class for concrete implementations.
 /// </summary>
 /// Some members are untyped here and public in order for the custom editor

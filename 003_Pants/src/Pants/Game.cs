@@ -449,7 +449,7 @@ namespace Pants
 			
 			// A power-up carried over in TrackedStats is placed at PowerUpPosition at startup. The
 			// instance is not kept.
-			if(TrackedStats.CollectedPowerUpType != PowerUpType.None)
+			if(TrackedStats.CollectedPowerUpType != (int)PowerUpType.None)
 			{
 				GameObject powerUp = (GameObject) Instantiate(Resources.Load("LavaLampPowerUp"), PowerUpPosition, transform.rotation);
 			}

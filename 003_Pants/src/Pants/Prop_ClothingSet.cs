@@ -14,13 +14,4 @@ namespace Pants
         Blue,
         Count,
     }
-
-    public enum ClothingType
-    {
-        None,
-        Shirt,
-        Socks,
-        Pants,
-        Count,
-    }
 }
