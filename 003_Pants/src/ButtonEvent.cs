@@ -24,6 +24,12 @@ public class ButtonEvent : MonoBehaviour
 		}
 	}
 	
+	void OnEnable()
+	{
+		// Reading Trigger hooks the tap.
+		trigger = Trigger;
+	}
+
 	private void eventTriggered(PropControlTrigger _t)
 	{
 		// Sound

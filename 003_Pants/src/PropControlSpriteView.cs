@@ -148,5 +148,8 @@ public class PropControlSpriteView : PropSpriteView
 	
 	protected virtual void OnTriggerActivated(PropControlTrigger sender)
 	{
+		// A tap sends the trigger's message, as the toggle button does.
+		if (sender.ScriptToCall)
+			sender.ScriptToCall.SendMessage(sender.MethodToRun, sender.StringToPass, SendMessageOptions.DontRequireReceiver);
 	}
 }
