@@ -212,7 +212,7 @@ public class ClothingInfo : System.IEquatable<ClothingInfo>
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return ClothingCombinations.OutfitHash(this).GetHashCode();
     }
 
 

@@ -32,6 +32,7 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
@@ -61,9 +62,9 @@ namespace UnityEngine
 					return;
 				}
 				_enabled = value;
-				if (gameObject != null && gameObject.activeInHierarchy && !destroyed)
+				if (gameObject != null && !destroyed)
 				{
-					Engine.Call(this, value ? "OnEnable" : "OnDisable");
+					Engine.SetEnabled(this as MonoBehaviour, value && gameObject.activeInHierarchy);
 				}
 			}
 		}
@@ -77,6 +78,8 @@ namespace UnityEngine
 		internal bool awoken;
 		[NonSerialized]
 		internal bool started;
+		[NonSerialized]
+		internal bool onEnableSent;
 
 		public bool useGUILayout = true;
 

@@ -86,12 +86,8 @@ namespace UnityEngine
 					}
 					else if (c is MonoBehaviour)
 					{
-						MonoBehaviour mb = (MonoBehaviour)c;
-						if (mb.enabled && mb.awoken)
-						{
-							Call(mb, "OnDisable");
-						}
-						Coroutines.Stop(mb, r => true);
+						SetEnabled((MonoBehaviour)c, false);
+						Coroutines.Stop((MonoBehaviour)c, r => true);
 					}
 				}
 			}
@@ -116,10 +112,20 @@ namespace UnityEngine
 				mb.awoken = true;
 				Call(mb, "Awake");
 			}
-			if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
+			SetEnabled(mb, mb.enabled && mb.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>
+		/// OnEnable or OnDisable when the behaviour's state changes, never twice in a row.
+		/// </summary>
+		internal static void SetEnabled(MonoBehaviour mb, bool enabled)
+		{
+			if (mb == null || !mb.awoken || mb.destroyed || mb.onEnableSent == enabled)
 			{
-				Call(mb, "OnEnable");
+				return;
 			}
+			mb.onEnableSent = enabled;
+			Call(mb, enabled ? "OnEnable" : "OnDisable");
 		}
 
 		#endregion
@@ -181,14 +187,6 @@ namespace UnityEngine
 			if (result is IEnumerator)
 			{
 				Coroutines.Start(mb, (IEnumerator)result, name);
-			}
-		}
-
-		internal static void Call(Behaviour b, string name)
-		{
-			if (b is MonoBehaviour)
-			{
-				Call((MonoBehaviour)b, name);
 			}
 		}
 
@@ -321,10 +319,7 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && mb.awoken)
 			{
-				if (mb.enabled && mb.gameObject.activeInHierarchy)
-				{
-					Call(mb, "OnDisable");
-				}
+				SetEnabled(mb, false);
 				Call(mb, "OnDestroy");
 				Coroutines.Stop(mb, r => true);
 				invokes.RemoveAll(i => i.owner == mb);

@@ -140,9 +140,11 @@ namespace UnityEngine
 			return components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			T[] all = GetComponentsInChildren<T>(false);
+			T[] all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default(T);
 		}
 

@@ -1,0 +1,14 @@
+namespace Pants
+{
+	public class GameStateMachine : StateMachine<Game>
+	{
+	}
+
+	public class GameState : State<Game>
+	{
+	}
+
+	public class MenuGameState : GameState
+	{
+	}
+}
