@@ -82,6 +82,8 @@ public class ShareItemsHandler : ButtonEvent
 	{
 		// With no contentMethod, defaultInfo keeps whatever was assigned to it.
 		if(contentMethod != null) defaultInfo = contentMethod();
+		// The content is subject, text and sheet title.
+		SharingAndroid.ShareText(defaultInfo[0], defaultInfo[1], defaultInfo[2]);
 
 		base.Animate(anim);
 	}

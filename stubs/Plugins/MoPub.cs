@@ -18,6 +18,15 @@ public static class MoPubAndroid
 {
 	internal static bool loading;
 
+	static MoPubAndroid()
+	{
+		Player.resetPlugins += () =>
+		{
+			loading = false;
+			MoPubAndroidManager.Reset();
+		};
+	}
+
 	public static void createBanner(string adUnitId, MoPubAdPlacement position)
 	{
 		Debug.Log("MoPub: banner " + adUnitId + " at " + position);
@@ -66,6 +75,13 @@ public class MoPubAndroidManager : MonoBehaviour
 	}
 
 	public void onAdClicked(string empty) { if (onAdClickedEvent != null) onAdClickedEvent(); }
+
+	internal static void Reset()
+	{
+		onAdLoadedEvent = null;
+		onAdFailedEvent = null;
+		onAdClickedEvent = null;
+	}
 }
 
 public static class DisplayMetricsAndroid

@@ -51,23 +51,14 @@ public static class GPGManager
 	public static event Action<string, string> loadScoresFailedEvent;
 	public static event Action<List<GPGScore>> loadScoresSucceededEvent;
 
-	internal static void OnAuthenticationSucceeded(string playerId) { if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerId); }
-	internal static void OnSubmitScoreSucceeded(string id, Dictionary<string, object> result) { if (submitScoreSucceededEvent != null) submitScoreSucceededEvent(id, result); }
-	internal static void OnSubmitScoreFailed(string id, string error) { if (submitScoreFailedEvent != null) submitScoreFailedEvent(id, error); }
-	internal static void OnLoadScoresSucceeded(List<GPGScore> scores) { if (loadScoresSucceededEvent != null) loadScoresSucceededEvent(scores); }
-	internal static void OnLoadScoresFailed(string id, string error) { if (loadScoresFailedEvent != null) loadScoresFailedEvent(id, error); }
-
-	internal static void Reset()
-	{
-		authenticationSucceededEvent = null;
-		authenticationFailedEvent = null;
-		userSignedOutEvent = null;
-		profileImageLoadedAtPathEvent = null;
-		submitScoreFailedEvent = null;
-		submitScoreSucceededEvent = null;
-		loadScoresFailedEvent = null;
-		loadScoresSucceededEvent = null;
-	}
+	/// <summary>
+	/// The plug-in answers on the next frame, as the native side does.
+	/// </summary>
+	internal static void OnAuthenticationSucceeded(string playerId) { Engine.nextFrame.Add(() => { if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerId); }); }
+	internal static void OnSubmitScoreSucceeded(string id, Dictionary<string, object> result) { Engine.nextFrame.Add(() => { if (submitScoreSucceededEvent != null) submitScoreSucceededEvent(id, result); }); }
+	internal static void OnSubmitScoreFailed(string id, string error) { Engine.nextFrame.Add(() => { if (submitScoreFailedEvent != null) submitScoreFailedEvent(id, error); }); }
+	internal static void OnLoadScoresSucceeded(List<GPGScore> scores) { Engine.nextFrame.Add(() => { if (loadScoresSucceededEvent != null) loadScoresSucceededEvent(scores); }); }
+	internal static void OnLoadScoresFailed(string id, string error) { Engine.nextFrame.Add(() => { if (loadScoresFailedEvent != null) loadScoresFailedEvent(id, error); }); }
 }
 
 public static class PlayGameServices
@@ -82,11 +73,7 @@ public static class PlayGameServices
 
 	static PlayGameServices()
 	{
-		Player.resetPlugins += () =>
-		{
-			_signedIn = false;
-			GPGManager.Reset();
-		};
+		Player.resetPlugins += () => _signedIn = false;
 	}
 
 	private static string ScoresFile { get { return Path.Combine(Application.persistentDataPath, "PlayGameServicesScores.txt"); } }

@@ -23,6 +23,11 @@ namespace UnityEngine
 		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
+
+		/// <summary>
+		/// What the native side answers on the next frame (the plug-in stand-ins' callbacks).
+		/// </summary>
+		internal static readonly List<Action> nextFrame = new List<Action>();
 		private static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
 
 		#region Scene
@@ -337,6 +342,19 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			Time.Advance();
+			Action[] answers = nextFrame.ToArray();
+			nextFrame.Clear();
+			foreach (Action answer in answers)
+			{
+				try
+				{
+					answer();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 			for (bool any = true; any;)
 			{
 				any = false;
@@ -448,6 +466,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			delayedDestroys.Clear();
 			invokes.Clear();
+			nextFrame.Clear();
 			Coroutines.Clear();
 		}
 

@@ -393,7 +393,6 @@ namespace Pants
             // Frame rate is capped at 30.
             Application.targetFrameRate = 30;
             
-            gameObject.AddComponent<TrackedStats>();
             clothingCombinations = gameObject.AddComponent<ClothingCombinations>();
 
 
@@ -406,6 +405,9 @@ namespace Pants
 			analyticsManager.Reset();
 			
 			PropAnalyticsManager.Init();
+
+            // Added once analytics is up, so that its launch events are sent.
+            gameObject.AddComponent<TrackedStats>();
 
             leaderboardsManager = gameObject.AddComponent<PropLeaderboardsManager>();
            

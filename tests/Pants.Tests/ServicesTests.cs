@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Pants.Tests
+{
+	/// <summary>
+	/// The services on their stand-ins, in the game's scene.
+	/// </summary>
+	public class ServicesTests : Scene
+	{
+		private readonly Game game;
+
+		public ServicesTests()
+		{
+			game = GameScene.Create();
+			Player.Frame();
+		}
+
+		[Fact]
+		public void AnalyticsEventsReachFlurryWithTheirParameters()
+		{
+			PropAnalyticsManager.LogEventWithParameters("gp_Test", new Dictionary<string, string> { { "Score", "3" }, { "Sound", "On" } });
+
+			string log = Log.ToString();
+			Assert.Contains("Flurry: event mm_App_Launch" + System.Environment.NewLine, log);
+			Assert.Contains("Flurry: event mm_App_InitialLaunch", log);
+			Assert.Contains("Flurry: event gp_Test {Score: 3, Sound: On}", log);
+			Assert.DoesNotContain("without initialization", log);
+		}
+
+		[Fact]
+		public void SubmittedScoreComesBackThroughTheTitlesLoad()
+		{
+			PlayGameServices.authenticate();
+			Player.Frame();
+			PropLeaderboardsManager.SubmitScore(42, "YOUR_LEADERBOARD_ID");
+			List<PropLeaderboardsScore> loaded = null;
+			PropLeaderboardsPlayGameServices leaderboards = (PropLeaderboardsPlayGameServices)PropLeaderboardsManager.Implementation;
+			leaderboards.scoresLoaded += (s, e) => loaded = leaderboards.GetLeaderboard("YOUR_LEADERBOARD_ID");
+
+			leaderboards.UpdateLeaderboard("YOUR_LEADERBOARD_ID", PropLeaderboardTimeScope.Scope.AllTime);
+			Player.Step(0.1f);
+
+			Assert.Equal(42, loaded.Single().Value);
+			Assert.Equal(PlayGameServices.LocalPlayerName, loaded[0].Alias);
+		}
+
+		[Fact]
+		public void BannerIsFilledByMoPubHiddenAndTakenOverInHouseWhenMoPubFails()
+		{
+			int filled = TrackedStats.AdsFilled;
+			Player.Step(1.2f);
+			Assert.Equal(filled + 1, TrackedStats.AdsFilled);
+			Assert.Contains("MoPub: banner YOUR_MOPUB_AD_UNIT_ID_320x50 at TopCenter", Log.ToString());
+
+			game.advertisingManager.HideBanner();
+			Assert.Contains("MoPub: banner hidden", Log.ToString());
+
+			game.advertisingManager.ShowBanner();
+			game.advertisingManager.SendMessage("onAdFailed", "");
+			Player.Frame();
+
+			Transform[] inHouse = game.advertisingManager.InHouseAds320x50;
+			Assert.Contains(inHouse, banner => banner.position.y < 480);
+			Assert.Contains("Flurry: event ad_mopub_nofill {Internet: YES}", Log.ToString());
+		}
+
+		[Fact]
+		public void ShareButtonHandsItsTextToTheSharePlugin()
+		{
+			Game.NavigationController.Push(game.gameOverView);
+
+			Player.Tap("Share");
+			Player.Step(0.3f);
+
+			Assert.Contains("com.bravevio.sharing.SharingUnityPlugin.ShareText(\"Pants\", \"I dressed the falling figures in Pants!\", \"Share\")", Log.ToString());
+		}
+	}
+}
