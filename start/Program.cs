@@ -7,9 +7,23 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	public static void Main(string[] args)
+	public static int Main(string[] args)
 	{
-		GameScene.Create();
+		Action scene;
+		if (args.Length == 0)
+		{
+			GameScene.Create();
+		}
+		else if (TestScenes.Scenes.TryGetValue(args[0], out scene))
+		{
+			scene();
+		}
+		else
+		{
+			Console.Error.WriteLine("No scene " + args[0] + ". Scenes: " + string.Join(", ", TestScenes.Scenes.Keys));
+			return 1;
+		}
 		Player.Run(Console.In, Console.Out);
+		return 0;
 	}
 }

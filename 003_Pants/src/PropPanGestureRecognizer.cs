@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A one finger drag. translation is the pan since it began, kept after it ends until the next
-/// one begins; deltaTranslation is the move since the last update, zero on a frame without
+/// A one finger drag: it begins once the finger has moved translationTrigger pixels, so a tap is
+/// no pan. translation is the pan from where the finger went down, kept after it ends until the
+/// next one begins; deltaTranslation is the move since the last update, zero on a frame without
 /// movement. Both are in screen pixels.
 /// </summary>
 [AddComponentMenu("Propulsion/Gesture Recognizer/Pan")]
@@ -19,11 +20,16 @@ public class PropPanGestureRecognizer : PropGestureRecognizer
 		touchTrackCount = 1;
 	}
 
+	protected override bool TouchCandidate(PropGestureTouch t)
+	{
+		return base.TouchCandidate(t) && Vector2.Distance(t.position, t.startPosition) > translationTrigger;
+	}
+
 	protected override void GestureBegan()
 	{
 		translation = Vector2.zero;
 		deltaTranslation = Vector2.zero;
-		_lastPosition = gestureTouches[0].position;
+		_lastPosition = gestureTouches[0].startPosition;
 	}
 
 	protected override void GestureUpdate()

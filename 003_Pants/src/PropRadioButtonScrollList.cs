@@ -195,6 +195,7 @@ public class PropRadioButtonScrollList : MonoBehaviour
 				if(propRadioButton!=null)
 				{
 					propRadioButton.IDNum=i;
+					propRadioButton.RadioButtonStateChange+=ButtonToggle;
 				}
 			}
 
@@ -224,12 +225,11 @@ public class PropRadioButtonScrollList : MonoBehaviour
 		// destroy all the children asosciated with the list, clear all the lists too
 		ScrollList.Contents=null;
 		ScrollList.ObjectContents=new List<GameObject>();
-		// The count is read once because each pass destroys the current first child;
-		// Object.Destroy is deferred to the end of the frame, so the child count would not drop
-		// during the loop, and GetChild(0) keeps returning the same child.
+		// Object.Destroy is deferred to the end of the frame, so the children stay in place during
+		// the loop and each is reached by its own index.
 		for(int i=ScrollList.Scroller.childCount,j=0;j<i;j++)
 		{
-			Object.Destroy(ScrollList.Scroller.GetChild(0).gameObject);
+			Object.Destroy(ScrollList.Scroller.GetChild(j).gameObject);
 		}		
 	}
 	
@@ -270,6 +270,7 @@ public class PropRadioButtonScrollList : MonoBehaviour
 		}
 
 		ButtonCount++;
+		radioButton.RadioButtonStateChange+=ButtonToggle;
 		
 		// align the scroll list view to the new item(s)
 		ScrollList.PopulateScrollArea();

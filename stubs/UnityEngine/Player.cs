@@ -313,16 +313,29 @@ namespace UnityEngine
 				{
 					yield return "\"" + ((GUIText)c).text + "\"";
 				}
+				else if (c is LineRenderer)
+				{
+					yield return "line" + string.Concat(Array.ConvertAll(((LineRenderer)c).Positions, p => string.Format(CultureInfo.InvariantCulture, " ({0:0}, {1:0})", p.x, p.y)));
+				}
 				else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled && ((SpriteRenderer)c).sprite != null)
 				{
 					yield return "[" + ((SpriteRenderer)c).sprite.name + "]";
 				}
 				else if (c is MonoBehaviour && ((MonoBehaviour)c).enabled)
 				{
+					// A script's text, or the picture that its atlas names and index pick.
 					System.Reflection.PropertyInfo text = c.GetType().GetProperty("Text", typeof(string));
+					System.Reflection.PropertyInfo names = c.GetType().GetProperty("AtlasNames", typeof(List<string>));
+					System.Reflection.PropertyInfo index = c.GetType().GetProperty("Index", typeof(int));
 					if (text != null)
 					{
 						yield return "\"" + text.GetValue(c, null) + "\"";
+					}
+					else if (names != null && index != null)
+					{
+						List<string> atlas = (List<string>)names.GetValue(c, null);
+						int i = (int)index.GetValue(c, null);
+						yield return "[" + (i >= 0 && i < atlas.Count ? atlas[i] : "") + "]";
 					}
 				}
 			}
