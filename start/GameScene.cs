@@ -292,7 +292,7 @@ public static class GameScene
 		Resources.Prefab("pMoPubAndroidManager").AddComponent<MoPubAndroidManager>();
 
 		GameObject lamp = Resources.Prefab("LavaLampPowerUp");
-		Build.Button("LavaLamp", lamp.transform, Vector3.zero, new Vector2(60, 80), game, "EnableLavaLamp");
+		Build.Button("LavaLamp", lamp.transform, new Vector3(0, 0, -20), new Vector2(60, 80), game, "EnableLavaLamp");
 
 		Resources.Register("Man_Atlas", ManAtlas());
 	}

@@ -28,7 +28,7 @@ namespace UnityEngine
 		/// What the native side answers on the next frame (the plug-in stand-ins' callbacks).
 		/// </summary>
 		internal static readonly List<Action> nextFrame = new List<Action>();
-		private static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
+		private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> methodCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
 
 		#region Scene
 
@@ -139,7 +139,7 @@ namespace UnityEngine
 
 		private static MethodInfo[] Methods(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
 			MethodInfo[] found;
 			if (!methodCache.TryGetValue(key, out found))
 			{

@@ -245,14 +245,16 @@ namespace UnityEngine
 			{
 				colliders.Add((Collider2D)o);
 			}
+			Bounds[] bounds = colliders.ConvertAll(c => c.WorldBounds).ToArray();
+			Rigidbody2D[] bodies = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
 			HashSet<KeyValuePair<Collider2D, Collider2D>> now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider2D a = colliders[i], b = colliders[j];
-					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if ((!a.isTrigger && !b.isTrigger) || (ra == null && rb == null) || (ra != null && ra == rb) || !Overlap(a.WorldBounds, b.WorldBounds))
+					Rigidbody2D ra = bodies[i], rb = bodies[j];
+					if ((!a.isTrigger && !b.isTrigger) || (ra == null && rb == null) || (ra != null && ra == rb) || !Overlap(bounds[i], bounds[j]))
 					{
 						continue;
 					}

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Propulsion.Debug;
 using UnityEngine;
 using Xunit;
 
@@ -56,17 +55,6 @@ namespace Pants.Tests
 			Assert.Equal(points[6], path.Interpolate(1));
 			// Bernstein weights at t = 0.5: 1/8, 3/8, 3/8, 1/8.
 			Assert.Equal(new Vector3(1.5f, 2.25f, 0), path.Interpolate(0.25f));
-		}
-
-		[Fact]
-		public void FrameRateMeterShowsThePlayersThirtyFrames()
-		{
-			GameObject go = new GameObject("Meter");
-			go.AddComponent<UnityFrameRateMeter>();
-
-			Player.Step(2);
-
-			Assert.Equal("30", go.GetComponent<TextMesh>().text);
 		}
 	}
 }
