@@ -477,6 +477,7 @@ public class PropScrollArea : MonoBehaviour {
 	}
 	
 	protected virtual void OnAnimationComplete( PropAnimator animator ) {
+		_animator = null;
 		if ( ScrollAnimationEnded != null ) {
 			ScrollAnimationEnded( this , EventArgs.Empty );
 		}

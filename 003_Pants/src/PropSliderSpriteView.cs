@@ -536,6 +536,8 @@ public class PropSliderSpriteView : MonoBehaviour
         // Set the min track clamp modifier to have new frame.
         controlBounds.SetMinMax(min, max);
         MinTrackClampModifier.Frame = controlBounds;
+        if (!MinimumTrackSprite.MeshGenerator.MeshModifiers.Contains(MinTrackClampModifier))
+            MinimumTrackSprite.MeshGenerator.MeshModifiers.Add(MinTrackClampModifier);
 
         // Finally have the track sprite generate its mesh
         MinimumTrackSprite.MeshGenerator.GenerateMesh();

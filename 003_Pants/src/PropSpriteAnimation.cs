@@ -176,9 +176,9 @@ public class PropSpriteAnimation : MonoBehaviour
 		if (Sprite != null)
 		{
 			// The frame index is currentTime times duration, divided by seconds per frame and
-			// floored. For example, currentTime 0.5, duration 0.5 and 1/30 s per frame give index
-			// 7.
-			Sprite.Index = Mathf.FloorToInt(animationControl.currentTime * animationControl.duration / _frameRate);
+			// floored, up to the last frame. For example, currentTime 0.5, duration 0.5 and 1/30 s
+			// per frame give index 7.
+			Sprite.Index = Mathf.Min(Mathf.FloorToInt(animationControl.currentTime * animationControl.duration / _frameRate), Sprite.AtlasNames.Count - 1);
 		}
 	}
 	

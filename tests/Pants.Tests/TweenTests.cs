@@ -60,6 +60,9 @@ namespace Pants.Tests
 			Assert.Equal(1, sprite.Index);
 			Player.Step(0.1f);
 			Assert.Equal(2, sprite.Index);
+			Player.Step(0.2f);
+			Assert.False(animation.AnimationControl.IsPlaying());
+			Assert.Equal(3, sprite.Index);
 		}
 
 		[Fact]
