@@ -81,10 +81,6 @@ namespace UnityEngine
 		[NonSerialized]
 		internal bool onEnableSent;
 
-		public bool useGUILayout = true;
-
-		public static void print(object message) { Debug.Log(message); }
-
 		#region Coroutines
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }

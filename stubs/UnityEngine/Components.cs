@@ -42,15 +42,6 @@ namespace UnityEngine
 			bounds = b;
 		}
 
-		public void RecalculateNormals()
-		{
-			_normals = new Vector3[_vertices.Length];
-			for (int i = 0; i < _normals.Length; i++)
-			{
-				_normals[i] = Vector3.back;
-			}
-		}
-
 		public void Clear()
 		{
 			_vertices = new Vector3[0];
@@ -65,8 +56,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	public class Shader : Object
@@ -92,26 +81,11 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Shader shader;
-		public Texture mainTexture;
-		public Color color = Color.white;
 
 		public Material(Shader shader)
 		{
 			this.shader = shader;
 		}
-
-		public Material(Material source)
-		{
-			name = source.name;
-			shader = source.shader;
-			mainTexture = source.mainTexture;
-			color = source.color;
-		}
-	}
-
-	public class Font : Object
-	{
-		public Material material;
 	}
 
 	public class TextAsset : Object
@@ -131,19 +105,10 @@ namespace UnityEngine
 	{
 		public Rect rect;
 		public Texture2D texture;
-		public Vector2 pivot;
-		public float pixelsPerUnit = 100;
-
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
-		}
 
 		internal static Sprite Blank(string name)
 		{
-			return new Sprite { name = name, rect = new Rect(0, 0, 64, 64), pivot = new Vector2(0.5f, 0.5f), texture = new Texture2D(64, 64) { name = name } };
+			return new Sprite { name = name, rect = new Rect(0, 0, 64, 64), texture = new Texture2D(64, 64) { name = name } };
 		}
 	}
 
@@ -151,30 +116,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public Material[] sharedMaterials = new Material[0];
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-
-		public Bounds bounds
-		{
-			get
-			{
-				MeshFilter f = GetComponent<MeshFilter>();
-				if (f == null || f.sharedMesh == null)
-				{
-					return new Bounds(transform.position, Vector3.zero);
-				}
-				Bounds local = f.sharedMesh.bounds;
-				Bounds b = new Bounds(transform.TransformPoint(local.center), Vector3.zero);
-				b.Encapsulate(transform.TransformPoint(local.min));
-				b.Encapsulate(transform.TransformPoint(local.max));
-				return b;
-			}
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -191,12 +133,8 @@ namespace UnityEngine
 	{
 		private Vector3[] _positions = new Vector3[0];
 
-		public bool useWorldSpace = true;
-
 		public void SetVertexCount(int count) { Array.Resize(ref _positions, count); }
 		public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 
 		/// <summary>
 		/// The line's points (the stand-in shows them).
@@ -207,9 +145,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
-		public float characterSize = 1;
-		public Font font;
 	}
 
 	public class GUIElement : Behaviour
@@ -219,23 +154,15 @@ namespace UnityEngine
 	public class GUIText : GUIElement
 	{
 		public string text = "";
-		public Color color = Color.white;
-		public Material material;
 	}
 
 	public class GUITexture : GUIElement
 	{
-		public Texture texture;
-		public Color color = Color.white;
 	}
 
 	public class AudioClip : Object
 	{
 		public float length = 1;
-	}
-
-	public class AudioListener : Behaviour
-	{
 	}
 
 	public class AudioSource : Behaviour
@@ -246,7 +173,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 
 		public bool isPlaying { get { return _playing; } }
@@ -256,19 +182,11 @@ namespace UnityEngine
 		public void Stop() { _playing = false; }
 		public void Pause() { _playing = false; }
 
-		public void PlayOneShot(AudioClip c)
-		{
-		}
-
-		public void PlayOneShot(AudioClip c, float volumeScale)
-		{
-		}
 	}
 
 	public class AudioLowPassFilter : Behaviour
 	{
 		public float cutoffFrequency = 5000;
-		public float lowpassResonaceQ = 1;
 	}
 
 	public class ParticleSystem : Component
@@ -280,7 +198,6 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 
 		public bool isPlaying { get { return _playing; } }
-		public bool isStopped { get { return !_playing; } }
 
 		public void Play() { _playing = true; }
 		public void Stop() { _playing = false; }
@@ -292,13 +209,8 @@ namespace UnityEngine
 		private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
 		public float speed = 1;
-		public string state = "";
 
 		public void SetBool(string name, bool value) { _parameters[name] = value; }
 		public bool GetBool(string name) { object v; return _parameters.TryGetValue(name, out v) && (bool)v; }
-		public void SetInteger(string name, int value) { _parameters[name] = value; }
-		public void SetFloat(string name, float value) { _parameters[name] = value; }
-		public void SetTrigger(string name) { _parameters[name] = true; }
-		public void Play(string stateName) { state = stateName; }
 	}
 }

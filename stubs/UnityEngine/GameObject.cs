@@ -237,20 +237,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.SceneObjects())
-			{
-				if (go.activeInHierarchy && go.tag == tag)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
 		#endregion
 	}
 

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public enum KeyCode
@@ -47,10 +46,8 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
 		public static int touchCount { get { return _touches.Length; } }
-		public static Touch GetTouch(int index) { return _touches[index]; }
 		public static Vector3 mousePosition { get; private set; }
 		public static string inputString { get; internal set; }
-		public static bool multiTouchEnabled = true;
 
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
@@ -71,7 +68,6 @@ namespace UnityEngine
 			t.position = position;
 			t.deltaPosition = phase == TouchPhase.Began ? Vector2.zero : position - last;
 			t.deltaTime = Time.FrameSeconds;
-			t.tapCount = 1;
 			_touches = new Touch[] { t };
 			mousePosition = position;
 			mouseDown = phase == TouchPhase.Began;
@@ -146,7 +142,6 @@ namespace UnityEngine
 		public string text;
 		public bool active;
 		public bool done;
-		public bool wasCanceled;
 
 		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
 
@@ -173,10 +168,6 @@ namespace UnityEngine
 	}
 
 	public class GUILayoutOption
-	{
-	}
-
-	public class GUIStyle
 	{
 	}
 

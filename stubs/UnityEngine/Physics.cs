@@ -10,10 +10,6 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
-		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 
 		/// <summary>
 		/// The enabled camera tagged MainCamera.
@@ -36,7 +32,6 @@ namespace UnityEngine
 		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 		public float pixelWidth { get { return Screen.width; } }
 		public float pixelHeight { get { return Screen.height; } }
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		/// <summary>
 		/// World units per screen pixel.
@@ -75,11 +70,8 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody>() : null; } }
 	}
 
 	public class Collider : Component
@@ -140,10 +132,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider
-	{
-	}
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
@@ -152,11 +140,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
-
 		/// <summary>
 		/// The nearest enabled box collider on an active object of the mask's layers.
 		/// </summary>
@@ -180,7 +163,7 @@ namespace UnityEngine
 				if (dist <= distance && dist < best)
 				{
 					best = dist;
-					hitInfo = new RaycastHit { point = p, distance = dist, collider = box, normal = -ray.direction };
+					hitInfo = new RaycastHit { point = p, collider = box };
 				}
 			}
 			return hitInfo.collider != null;
@@ -201,8 +184,6 @@ namespace UnityEngine
 		public Vector2 center = Vector2.zero;
 		public Vector2 size = Vector2.one;
 
-		public Vector2 offset { get { return center; } set { center = value; } }
-
 		internal override Bounds WorldBounds
 		{
 			get
@@ -218,17 +199,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public Vector2 center = Vector2.zero;
-		public float radius = 0.5f;
-	}
-
 	public class Rigidbody2D : Component
 	{
 		public bool isKinematic;
-		public float gravityScale = 1;
-		public Vector2 velocity;
 	}
 
 	/// <summary>

@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1;
 
@@ -83,7 +81,6 @@ namespace UnityEngine
 		/// The game's shipping platform.
 		/// </summary>
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate = 30;
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
@@ -199,8 +196,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static void SetString(string key, string value) { Prefs[key] = value; }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
-		public static void DeleteAll() { Prefs.Clear(); }
 
 		public static void Save()
 		{

@@ -79,26 +79,6 @@ namespace UnityEngine
 
 		public Transform FindChild(string n) { return Find(n); }
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-			{
-				if (t == p)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in new List<Transform>(children))
-			{
-				c.parent = null;
-			}
-		}
-
 		#endregion
 
 		#region Local and world values
@@ -144,13 +124,6 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-		public void Translate(Vector3 d) { _localPosition += _localRotation * d; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 e) { _localRotation = _localRotation * Quaternion.Euler(e); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
 		#endregion
 	}
