@@ -11,12 +11,10 @@ public class LoopedList<T>
 		get { return First != null ? First.Previous : null; }
 	}
 
-	public int Count { get; private set; }
-
 	/// <summary>
 	/// Adds the value before First, so that it becomes Last.
 	/// </summary>
-	public LoopedListNode<T> AddLast(T value)
+	public void AddLast(T value)
 	{
 		LoopedListNode<T> node = new LoopedListNode<T>(value);
 		if (First == null)
@@ -33,8 +31,6 @@ public class LoopedList<T>
 			last.Next = node;
 			First.Previous = node;
 		}
-		Count++;
-		return node;
 	}
 }
 
