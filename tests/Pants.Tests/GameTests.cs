@@ -19,10 +19,7 @@ namespace Pants.Tests
 
 		private static Clothes Garment(ClothingType type, float y)
 		{
-			ClothingInfo info = new ClothingInfo();
-			info.ShirtColor = ClothingCombinations.ShirtColor.Green;
-			info.PantsColor = ClothingCombinations.PantsColor.Green;
-			info.SocksColor = ClothingCombinations.SocksColor.Green;
+			ClothingInfo info;
 			switch (type)
 			{
 				case ClothingType.Shirt:
