@@ -61,7 +61,7 @@ public static class GameScene
 		curb.size = new Vector2(640, 20);
 		curb.isTrigger = true;
 
-		CreatePrefabs(game.gameObject);
+		CreatePrefabs();
 
 		gestures.gameObject.SetActive(true);
 		sound.gameObject.SetActive(true);
@@ -168,9 +168,10 @@ public static class GameScene
 		title.versionNumber = Build.Label("Version", t, new Vector3(250, -460, -50), "");
 		title.buttonSprites = new Sprite[] { Resources.Load<Sprite>("Button_Sound_Off"), Resources.Load<Sprite>("Button_Sound_Effects"), Resources.Load<Sprite>("Button_Sound_On") };
 
-		TitleScreenBumController bum = Build.Add<TitleScreenBumController>("Bum", t, new Vector3(-550, -250, -60));
-		bum.entry = new Vector3(-550, -250, -60);
-		bum.showPosition = new Vector3(-60, -250, -60);
+		Transform sidewalk = Build.Object("BumWalk", t, new Vector3(0, -250, -60)).transform;
+		TitleScreenBumController bum = Build.Add<TitleScreenBumController>("Bum", sidewalk, new Vector3(-550, 0, 0));
+		bum.entry = new Vector3(-550, 0, 0);
+		bum.showPosition = new Vector3(-60, 0, 0);
 		bum.gameObject.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Bum");
 		GameObject cart = Build.Sprite("Cart", bum.transform, new Vector3(110, 0, 0), "Cart").gameObject;
 		GameObject lamp = Build.Button("LavaLamp", cart.transform, new Vector3(0, 40, -10), new Vector2(60, 80), null, "Collect");
@@ -271,7 +272,7 @@ public static class GameScene
 	/// <summary>
 	/// The prefabs that the code loads by name, and the sprites of the Man_Atlas texture.
 	/// </summary>
-	private static void CreatePrefabs(GameObject game)
+	private static void CreatePrefabs()
 	{
 		GameObject character = Resources.Prefab("SpriteAnimatatedCharacter");
 		Figure(character.transform, Vector3.zero);
@@ -292,7 +293,8 @@ public static class GameScene
 		Resources.Prefab("pMoPubAndroidManager").AddComponent<MoPubAndroidManager>();
 
 		GameObject lamp = Resources.Prefab("LavaLampPowerUp");
-		Build.Button("LavaLamp", lamp.transform, new Vector3(0, 0, -20), new Vector2(60, 80), game, "EnableLavaLamp");
+		lamp.AddComponent<LavaLampPowerUp>();
+		Build.Button("LavaLamp", lamp.transform, new Vector3(0, 0, -20), new Vector2(60, 80), lamp, "Use");
 
 		Resources.Register("Man_Atlas", ManAtlas());
 	}

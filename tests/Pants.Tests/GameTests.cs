@@ -168,7 +168,7 @@ namespace Pants.Tests
 		}
 
 		[Fact]
-		public void TitleBumRunsOffWhenTheCartsLampIsCollected()
+		public void TitleBumRunsOffAlongTheSidewalkWhenTheCartsLampIsCollectedAndTheLampWaitsForARound()
 		{
 			TitleScreenBumController bum = game.titleView.GetComponentInChildren<TitleScreenBumController>();
 			Player.Step(6);
@@ -183,7 +183,14 @@ namespace Pants.Tests
 			Assert.Equal(3, bum.exitScreenSpeed);
 			Assert.False(bum.showingCollectable);
 			Assert.True(bum.transform.localPosition.x > bum.showPosition.x);
-			Assert.NotNull(Object.FindObjectsOfType<PropControlTrigger>().FirstOrDefault(t => t.name == "LavaLamp" && t.MethodToRun == "EnableLavaLamp"));
+			Assert.Equal(-250, bum.transform.position.y, 1);
+
+			// The lamp in its slot is not used on the title: no round is running.
+			Player.Step(1);
+			Player.Tap(621, 669);
+			Assert.NotNull(Object.FindObjectOfType<LavaLampPowerUp>());
+			Assert.Equal((int)PowerUpType.LavaLamp, TrackedStats.CollectedPowerUpType);
+			Assert.False(game.lava_background.gameObject.activeSelf);
 		}
 
 		[Fact]
