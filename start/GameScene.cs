@@ -202,6 +202,7 @@ public static class GameScene
 	private static ViewController CreateResultsView(Transform parent, GameObject game)
 	{
 		ViewController controller = View("ResultsView", parent);
+		controller.gameObject.AddComponent<GameOverView>();
 		CharacterAnimator animator = Figure(controller.transform, new Vector3(0, 150, -50));
 		animator.gameOverAnimation = true;
 		animator.allowAnimationWhenPaused = true;

@@ -319,7 +319,10 @@ namespace UnityEngine
 				}
 				else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled && ((SpriteRenderer)c).sprite != null)
 				{
-					yield return "[" + ((SpriteRenderer)c).sprite.name + "]";
+					// The tint, where it isn't white: a garment's colour decides its outfit.
+					Color tint = ((SpriteRenderer)c).color;
+					yield return "[" + ((SpriteRenderer)c).sprite.name + "]" + (tint.r == 1 && tint.g == 1 && tint.b == 1 ? ""
+						: string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", tint.r, tint.g, tint.b));
 				}
 				else if (c is MonoBehaviour && ((MonoBehaviour)c).enabled)
 				{

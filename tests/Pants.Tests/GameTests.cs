@@ -165,6 +165,11 @@ namespace Pants.Tests
 			Assert.Equal(game.gameView, Game.NavigationController.Current);
 			Player.Step(0.2f);
 			Assert.Equal(game.gameOverView, Game.NavigationController.Current);
+			Assert.True(game.deathAnimation.gameObject.activeInHierarchy);
+
+			// Leaving the results takes the death animation off the sidewalk.
+			Player.Tap("Menu");
+			Assert.False(game.deathAnimation.gameObject.activeInHierarchy);
 		}
 
 		[Fact]
