@@ -135,6 +135,10 @@ public class PropLeaderboardsPlayGameServices : PropLeaderboardsImplementor
 	
 	public void UpdateAllLeaderboards()
 	{
+		foreach (string leaderboardId in _leaderboardIds)
+		{
+			UpdateLeaderboard(leaderboardId);
+		}
 	}
 	
 	public void UpdateFriendsList()

@@ -1,5 +1,5 @@
 // Stand-in for the Prime31 Play Game Services plug-in (PlayGameServices, GPGManager and the GPG* types): a local player
-// signs in on this machine, and scores are kept per leaderboard in a file beside PlayerPrefs.
+// signs in on this machine and stays signed in, and scores are kept per leaderboard in a file beside PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -69,27 +69,25 @@ public static class PlayGameServices
 	public const string LocalPlayerId = "local";
 	public const string LocalPlayerName = "Player";
 
-	private static bool _signedIn;
-
-	static PlayGameServices()
-	{
-		Player.resetPlugins += () => _signedIn = false;
-	}
-
 	private static string ScoresFile { get { return Path.Combine(Application.persistentDataPath, "PlayGameServicesScores.txt"); } }
 
-	public static bool isSignedIn() { return _signedIn; }
+	/// <summary>
+	/// Holds the signed-in player's id, as the device keeps its sign-in from one start to the next.
+	/// </summary>
+	private static string SignInFile { get { return Path.Combine(Application.persistentDataPath, "PlayGameServicesSignIn.txt"); } }
+
+	public static bool isSignedIn() { return File.Exists(SignInFile); }
 
 	public static void authenticate()
 	{
-		_signedIn = true;
+		File.WriteAllText(SignInFile, LocalPlayerId);
 		Debug.Log("PlayGameServices: signed in as " + LocalPlayerName);
 		GPGManager.OnAuthenticationSucceeded(LocalPlayerId);
 	}
 
 	public static void submitScore(string leaderboardId, long score)
 	{
-		if (!_signedIn)
+		if (!isSignedIn())
 		{
 			GPGManager.OnSubmitScoreFailed(leaderboardId, "not signed in");
 			return;
@@ -104,7 +102,7 @@ public static class PlayGameServices
 	/// </summary>
 	public static void loadScoresForLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool playerCentered, bool socialOnly)
 	{
-		if (!_signedIn)
+		if (!isSignedIn())
 		{
 			GPGManager.OnLoadScoresFailed(leaderboardId, "not signed in");
 			return;

@@ -48,6 +48,23 @@ namespace Pants.Tests
 		}
 
 		[Fact]
+		public void SignInLastsToTheNextStartAndASubmitReloadsTheGamesBoards()
+		{
+			Player.Step(1);
+			Player.Tap("Leaderboard");
+			Player.Step(1.5f);
+
+			Player.Reset(Application.persistentDataPath);
+			GameScene.Create();
+			Player.Frame();
+			Assert.True(PropLeaderboardsManager.Implementation.IsConnectedToLeaderboards());
+
+			PropLeaderboardsManager.SubmitScore(7, "YOUR_ANDROID_LEADERBOARD_ID_1");
+			Player.Frame();
+			Assert.Equal(7, PropLeaderboardsManager.GetLeaderboard("YOUR_ANDROID_LEADERBOARD_ID_1").Single().Value);
+		}
+
+		[Fact]
 		public void BannerIsFilledByMoPubHiddenAndTakenOverInHouseWhenMoPubFails()
 		{
 			int filled = TrackedStats.AdsFilled;
