@@ -50,7 +50,7 @@ public abstract class PropLayout: MonoBehaviour
 		}
 		set
 		{
-			_view = null;
+			_view = value;
 		}
 	}
 

@@ -4,7 +4,8 @@ using UnityEngine;
 /// A one finger drag: it begins once the finger has moved translationTrigger pixels, so a tap is
 /// no pan. translation is the pan from where the finger went down, kept after it ends until the
 /// next one begins; deltaTranslation is the move since the last update, zero on a frame without
-/// movement. Both are in screen pixels.
+/// movement. Both are in screen pixels. Once begun it takes the touch, so the control that the
+/// finger went down on is not pressed by it.
 /// </summary>
 [AddComponentMenu("Propulsion/Gesture Recognizer/Pan")]
 public class PropPanGestureRecognizer : PropGestureRecognizer
@@ -18,6 +19,7 @@ public class PropPanGestureRecognizer : PropGestureRecognizer
 	{
 		base.ConfigureGestureRecognizer();
 		touchTrackCount = 1;
+		consumeTouches = true;
 	}
 
 	protected override bool TouchCandidate(PropGestureTouch t)

@@ -29,7 +29,7 @@ public class PropRoulette
         }
 
         int runningSum = 0;        
-        int magicNumber = Convert.ToInt32((RandomValue) * (float)total);
+        float magicNumber = (RandomValue) * (float)total;
 
         for (int i = 0; i < len; i++)
         {

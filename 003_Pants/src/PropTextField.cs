@@ -148,12 +148,12 @@ public class PropTextField : MonoBehaviour, IPropKeyboard {
 	/// <param name="text">The new text</param>
 	public void SetText (string text)
 	{
-		// The bounds computed here are never applied; only the text and the pre-populated keyboard
-		// text change.
+		// The text's frame is the field's, inset on the left and right.
 		Bounds f = new Bounds (View.Frame.center, View.Frame.size);
 		// The cast throws if the mesh generator is not a nine-slice generator.
 		f.min = View.Frame.center - View.Frame.extents + new Vector3 (((PropNineSliceSpriteMeshGenerator)MeshGenerator).Left, 0, 0);
 		f.max = View.Frame.center + View.Frame.extents - new Vector3 (((PropNineSliceSpriteMeshGenerator)MeshGenerator).Left, 0, 0);
+		Text.Frame = f;
 		// The label always shows upper case while the keyboard is seeded with the text as typed,
 		// so reopening the keyboard keeps the original casing.
 		Text.Text = text.ToUpper ();

@@ -90,6 +90,14 @@ namespace Pants.Tests
 
 			Assert.Equal(new Vector3(-90, -40, 0), child.transform.localPosition);
 			Assert.Equal(1, laidOut);
+
+			// A layout given another view lays that one out.
+			PropView other = new GameObject("Other").AddComponent<PropView>();
+			other.transform.parent = parent.transform;
+			other.Frame = new Bounds(Vector3.zero, new Vector3(40, 40, 0));
+			layout.View = other;
+			child.Layout();
+			Assert.Equal(new Vector3(-80, -30, 0), other.transform.localPosition);
 		}
 
 		[Fact]

@@ -88,6 +88,11 @@ namespace Pants.Tests
 
 			Assert.Equal("HELLO", field.Text.Text);
 			Assert.Equal("hello", field.KeyboardPrePopulateText);
+			// The text shows inside the field's frame, inset at the sides.
+			Bounds shown = field.Text.GetComponent<MeshFilter>().sharedMesh.bounds;
+			Assert.True(shown.size.x > 0);
+			Assert.InRange(shown.min.x, field.View.Frame.min.x, shown.max.x);
+			Assert.InRange(shown.max.x, shown.min.x, field.View.Frame.max.x);
 		}
 
 		[Fact]

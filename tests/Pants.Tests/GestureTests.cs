@@ -22,14 +22,15 @@ namespace Pants.Tests
 		}
 
 		[Fact]
-		public void ScrollListScrollsItsItemsByADragAndGlidesToAStop()
+		public void ScrollListScrollsItsItemsByADragThatPressesNoButtonAndGlidesToAStop()
 		{
 			new GameObject("ButtonSpriteScrollListTest").AddComponent<ButtonSpriteScrollListTest>();
 			Player.Frame();
 			PropScrollListView list = Object.FindObjectOfType<PropScrollListView>();
 			float start = list.Scroller.localPosition.y;
 
-			Player.Drag(250, 150, 250, 250, 0.3f);
+			// The drag starts on a button: the scroll takes the touch, so the button is not pressed.
+			Player.Drag(32, 120, 32, 220, 0.3f);
 			float released = list.Scroller.localPosition.y;
 			Player.Step(0.2f);
 			float gliding = list.Scroller.localPosition.y;
@@ -41,6 +42,9 @@ namespace Pants.Tests
 			Assert.True(gliding > released);
 			Assert.True(stopped > gliding);
 			Assert.Equal(stopped, list.Scroller.localPosition.y);
+			Assert.DoesNotContain("ButtonTest", Log.ToString());
+			Player.Tap("Button");
+			Assert.Contains("ButtonTest", Log.ToString());
 		}
 
 		[Fact]

@@ -104,6 +104,17 @@ namespace Pants.Tests
 			Assert.InRange(picks[0], 850, 1150);
 			Assert.InRange(picks[1], 2850, 3150);
 			Assert.Equal(0, picks[2]);
+
+			int[] weighted = new int[4];
+			int[] even = new int[2];
+			for (int i = 0; i < 4000; i++)
+			{
+				weighted[PropRoulette.Spin(new int[] { 0, 1, 0, 3 })]++;
+				even[PropRoulette.Spin(new int[] { 2, 2 })]++;
+			}
+			Assert.Equal(0, weighted[0] + weighted[2]);
+			Assert.InRange(weighted[1], 850, 1150);
+			Assert.InRange(even[0], 1850, 2150);
 		}
 
 		[Fact]
