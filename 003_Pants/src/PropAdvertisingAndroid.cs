@@ -435,9 +435,8 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 					// When the refresh timer is already running, the current banner is put back in
 					// place instead of picking a new one, so the rotation interval is kept.
 					if (AdvertisingManager.RefreshCoroutineRunning) {
-						// The check is > 0, so index 0 counts as no banner and goes through
-						// RefreshInHouseAd.
-						if (_adIndex > 0 && _adIndex < _currentInHouseAds.Length) {
+						// With no banner picked yet (index -1) it goes through RefreshInHouseAd.
+						if (_adIndex >= 0 && _adIndex < _currentInHouseAds.Length) {
 							_currentInHouseAds[_adIndex].position = _currentAdLocation;
 						} else {
 							RefreshInHouseAd();
@@ -448,7 +447,7 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 					}
 				} else {
 					// the banner is not destroyed but it is not placed at the center of the camera, don't refresh the ad
-					if (_adIndex > 0 && _adIndex < _currentInHouseAds.Length) {
+					if (_adIndex >= 0 && _adIndex < _currentInHouseAds.Length) {
 						_currentInHouseAds[_adIndex].position = _currentAdLocation; // show the array-ad at the center of the camera
 					} else {
 						RefreshInHouseAd();
@@ -574,7 +573,7 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 				} else {
 					if (!_inHouseAdHidden) {
 						if (AdvertisingManager.RefreshCoroutineRunning) {
-							if (_adIndex > 0 && _adIndex < _currentInHouseAds.Length) {
+							if (_adIndex >= 0 && _adIndex < _currentInHouseAds.Length) {
 								_currentInHouseAds[_adIndex].position = _currentAdLocation;
 							} else {
 								RefreshInHouseAd();
@@ -585,7 +584,7 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 						}
 					} else {
 						// the banner is not destroyed but it is not placed where it was before, don't refresh the ad
-						if (_adIndex > 0 && _adIndex < _currentInHouseAds.Length) {
+						if (_adIndex >= 0 && _adIndex < _currentInHouseAds.Length) {
 							_currentInHouseAds[_adIndex].position = _currentAdLocation; // show the array-ad
 						} else {
 							RefreshInHouseAd();

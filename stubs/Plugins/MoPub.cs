@@ -1,5 +1,5 @@
 // Stand-in for the MoPub ads plug-in (MoPubAndroid, MoPubAndroidManager, MoPubAdPlacement): a banner is printed with its unit
-// and placement, and the manager reports it loaded on the next frame.
+// and placement, and the manager reports it loaded on the next frame, or failed when the internet is not reachable.
 using System;
 using UnityEngine;
 
@@ -59,7 +59,14 @@ public class MoPubAndroidManager : MonoBehaviour
 		if (MoPubAndroid.loading)
 		{
 			MoPubAndroid.loading = false;
-			onAdLoaded("");
+			if (Application.internetReachability == NetworkReachability.NotReachable)
+			{
+				onAdFailed("");
+			}
+			else
+			{
+				onAdLoaded("");
+			}
 		}
 	}
 

@@ -83,7 +83,17 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate = 30;
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		/// <summary>
+		/// Not reachable while PANTS_OFFLINE is set, as on a device with no network.
+		/// </summary>
+		public static NetworkReachability internetReachability
+		{
+			get
+			{
+				return string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PANTS_OFFLINE"))
+					? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+			}
+		}
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		/// <summary>

@@ -65,23 +65,43 @@ namespace Pants.Tests
 		}
 
 		[Fact]
-		public void BannerIsFilledByMoPubHiddenAndTakenOverInHouseWhenMoPubFails()
+		public void BannerIsFilledByMoPubAndHidden()
 		{
 			int filled = TrackedStats.AdsFilled;
 			Player.Step(1.2f);
 			Assert.Equal(filled + 1, TrackedStats.AdsFilled);
 			Assert.Contains("MoPub: banner YOUR_MOPUB_AD_UNIT_ID_320x50 at TopCenter", Log.ToString());
+			Assert.DoesNotContain(game.advertisingManager.InHouseAds320x50, banner => banner.position.y < 960);
 
 			game.advertisingManager.HideBanner();
 			Assert.Contains("MoPub: banner hidden", Log.ToString());
+		}
 
-			game.advertisingManager.ShowBanner();
-			game.advertisingManager.SendMessage("onAdFailed", "");
-			Player.Frame();
+		[Fact]
+		public void OfflineMoPubFailsAndAnInHouseBannerTakesOver()
+		{
+			System.Environment.SetEnvironmentVariable("PANTS_OFFLINE", "1");
+			try
+			{
+				Player.Step(1.2f);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("PANTS_OFFLINE", null);
+			}
 
-			Transform[] inHouse = game.advertisingManager.InHouseAds320x50;
-			Assert.Contains(inHouse, banner => banner.position.y < 480);
-			Assert.Contains("Flurry: event ad_mopub_nofill {Internet: YES}", Log.ToString());
+			Assert.Contains("Flurry: event ad_mopub_nofill {Internet: NO}", Log.ToString());
+			// Each of the two in-house banners, hidden as a round starts, is shown again on the pause view.
+			AdvertisingManager ads = game.advertisingManager;
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.Contains(ads.InHouseAds320x50, banner => banner.position.y < 960);
+				ads.HideBanner();
+				Assert.DoesNotContain(ads.InHouseAds320x50, banner => banner.position.y < 960);
+				ads.ShowBanner();
+				Assert.Contains(ads.InHouseAds320x50, banner => banner.position.y < 960);
+				AdvertisingManager.Advertising.RefreshInHouseAd();
+			}
 		}
 
 		[Fact]
