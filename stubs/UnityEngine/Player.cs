@@ -165,7 +165,7 @@ namespace UnityEngine
 		#region Typed commands
 
 		/// <summary>
-		/// Reads typed commands, one a line, until quit, the end of the input, or the game quits.
+		/// Reads typed commands, one a line, until quit, the end of the input, or the game quits; then saves PlayerPrefs.
 		/// </summary>
 		public static void Run(TextReader input, TextWriter output)
 		{
@@ -186,6 +186,8 @@ namespace UnityEngine
 				}
 				output.Flush();
 			}
+			// As the engine does on quit: PlayerPrefs are written to disk when the program ends.
+			PlayerPrefs.Save();
 			output.Flush();
 		}
 
