@@ -141,8 +141,9 @@ public class PropLeaderboardsGameServices : PropLeaderboardsImplementor
 	
 	public override void UpdateLeaderboard(string leaderboardId, PropLeaderboardTimeScope.Scope scope)
 	{
+		// Loads the scores of the scope's span; they arrive through ScoresLoaded.
 		if(IsConnectedToLeaderboards())
-			GoogleGamesBinding.DoLoadLeaderboardMetadataSingle(leaderboardId);
+			GoogleGamesBinding.DoLoadPlayerCenteredScores(leaderboardId, scope == PropLeaderboardTimeScope.Scope.Today ? GoogleGamesBinding.TimeSpan.TIME_SPAN_DAILY : scope == PropLeaderboardTimeScope.Scope.Week ? GoogleGamesBinding.TimeSpan.TIME_SPAN_WEEKLY : GoogleGamesBinding.TimeSpan.TIME_SPAN_ALL_TIME, GoogleGamesBinding.LeaderboardCollection.COLLECTION_PUBLIC, 10, false);
 	}
 	
 	public void UpdateAllLeaderboards()
@@ -234,10 +235,8 @@ public class PropLeaderboardsGameServices : PropLeaderboardsImplementor
 				//Make a new list of PropLeaderboardsScores
 				List<PropLeaderboardsScore> leaderboardScores = new List<PropLeaderboardsScore>();
 				
-				// Every leaderboard walks the same range, from the offset up to numScores. After
-				// the first pass the offset equals numScores, so later leaderboards get empty
-				// lists.
-				for(currentScore = currentLeaderBoard ; currentScore < numScores ; currentScore++)
+				// Each leaderboard walks its own numScores scores, starting at the offset.
+				for(currentScore = currentLeaderBoard ; currentScore < currentLeaderBoard + numScores ; currentScore++)
 				{
 					leaderboardScores.Add(new PropLeaderboardsScore(scores[currentScore]));
 				}

@@ -34,8 +34,8 @@ public class PropLeaderboardsManager : MonoBehaviour
 		if (_implementation != null)
 			return;
 		
-		// No backend is created when the Android ids are null. Init still sets the flag, and the
-		// forwarding methods would then call a null backend.
+		// No backend is created when the Android ids are null. Init then leaves the flag unset, so
+		// the forwarding methods do nothing.
 		if(AndroidLeaderBoardIDs != null)
 		{
 			_implementation = new PropLeaderboardsPlayGameServices(AndroidLeaderBoardIDs);
@@ -56,10 +56,9 @@ public class PropLeaderboardsManager : MonoBehaviour
 	public static void Init()
 	{
 		if (!_isInit) {
-			// The flag is set even with no backend, so a later Setup must not rely on Init running
-			// again.
-			_isInit = true;
+			// The flag is set only with a backend, so an Init after a later Setup initializes it.
 			if (_implementation != null) {
+				_isInit = true;
 				_implementation.Init();
 			}
 		}

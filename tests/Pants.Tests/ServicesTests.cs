@@ -104,6 +104,38 @@ namespace Pants.Tests
 			}
 		}
 
+		/// <summary>
+		/// The backend on the Google Games binding, with the binding's score load handed in as it arrives.
+		/// </summary>
+		private class GameServicesBackend : PropLeaderboardsGameServices
+		{
+			public GameServicesBackend() : base(new[] { "a", "b" })
+			{
+			}
+
+			public void Loaded(List<GoogleLeaderboard> boards, List<GoogleLeaderboardScore> scores, int numScores)
+			{
+				ScoresLoaded(0, boards, scores, numScores);
+			}
+		}
+
+		[Fact]
+		public void GameServicesBackendLoadsTheScopesScoresAndCachesEachBoardsOwn()
+		{
+			GameServicesBackend backend = new GameServicesBackend();
+			backend.Init();
+			GoogleGamesBinding.DoSignIn();
+			backend.SubmitScore(5, "a");
+
+			backend.UpdateLeaderboard("a", PropLeaderboardTimeScope.Scope.Today);
+			Assert.Equal(5, backend.GetLeaderboard("a").Single().Value);
+
+			backend.Loaded(new List<GoogleLeaderboard> { new GoogleLeaderboard("a"), new GoogleLeaderboard("b") }, new List<GoogleLeaderboardScore> { new GoogleLeaderboardScore(1, 1), new GoogleLeaderboardScore(2, 1) }, 1);
+			Assert.Equal(1, backend.GetLeaderboard("a").Single().Value);
+			Assert.Equal(2, backend.GetLeaderboard("b").Single().Value);
+			GoogleGamesBinding.DoSignOut();
+		}
+
 		[Fact]
 		public void ShareButtonHandsItsTextToTheSharePlugin()
 		{
