@@ -165,9 +165,7 @@ public class CharacterAnimator : MonoBehaviour
         if (gameOverAnimation && currentFrame == 0)
         {
             currentClothingIndex++;
-            // This reads clothingCollected.Count before the null check below, so that check does
-            // not guard this line.
-            if (currentClothingIndex >= Pants.Game.Instance.clothingCollected.Count)
+            if (Pants.Game.Instance.clothingCollected != null && currentClothingIndex >= Pants.Game.Instance.clothingCollected.Count)
             {
                 currentClothingIndex = 0;
             }

@@ -427,6 +427,9 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 	/// </summary>
 	private void ShowInHouseBannerAd() {
 		if (_lastBannerAdSize != _currentBannerAdSize) { // check if we need to create a new banner because the ad size changed
+			_lastBannerAdSize = _currentBannerAdSize; // the layout below is for this size, so its show call only shows it
+			if (_currentInHouseAds != null && _adIndex >= 0) _currentInHouseAds[_adIndex].position = _hiddenAdLocation; // the last size's banner goes off screen
+			_adIndex = _previousAdIndex = -1; // and its index is not one of the new size's
 			_bannerAdDatabase.BannerCreated = false;
 			InitializeInHouseAds();
 		} else {
@@ -563,6 +566,9 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 		// or just a position update performed.
 		
 		if (_lastBannerAdSize != _currentBannerAdSize) { // check if we need to create a new banner because the ad size changed
+			_lastBannerAdSize = _currentBannerAdSize; // the layout below is for this size, so its show call only shows it
+			if (_currentInHouseAds != null && _adIndex >= 0) _currentInHouseAds[_adIndex].position = _hiddenAdLocation; // the last size's banner goes off screen
+			_adIndex = _previousAdIndex = -1; // and its index is not one of the new size's
 			_bannerAdDatabase.BannerCreated = false;
 			InitializeInHouseAds(position);
 		} else { // otherwise the ad size is the same as the last time we showed an ad
@@ -601,9 +607,9 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 	
 	
 	/// <summary>
-	/// Places the banner in screen pixels, then converts it with ScreenToWorldPoint. adSize is in
-	/// world units, about twice orthographicSize wide, but it is mixed here with pixel offsets. The
-	/// z value is the distance from the camera used for that conversion.
+	/// Places the banner in screen pixels, then converts it with ScreenToWorldPoint. adSize, in
+	/// world units about twice orthographicSize wide, is turned into pixels first. The z value is
+	/// the distance from the camera used for that conversion.
 	/// </summary>
 	private void InitializeInHouseAds(PropBannerAdPosition pos) {
 		if (_inHouseAdsCamera != null) {
@@ -633,6 +639,7 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 			}
 			
 			// adSize should be the right size of the ad for the current size settings
+			adSize *= screenRes.y / (newSize * 2.0f); // in pixels, as the view height is 2 * orthographicSize
 			
 			// now determine the position of the ad relative to the in-house ads camera
 			Vector3 adPosition = new Vector3(0.0f, 0.0f, (_inHouseAdsCamera.nearClipPlane + 1.0f)); // the z position should be the same for all screens and never changed

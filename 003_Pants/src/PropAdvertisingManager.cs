@@ -58,6 +58,10 @@ public class PropAdvertisingManager : MonoBehaviour
     {
 		if( s_instance == null ) {
 			s_instance = this;
+		} else if( s_instance != this ) {
+			// A reloaded scene's copy goes; the persistent manager keeps the shared advertising.
+			Destroy( gameObject );
+			return;
 		}
 		
 		DontDestroyOnLoad( this );
@@ -103,6 +107,9 @@ public class PropAdvertisingManager : MonoBehaviour
 
 	private void EnableListeners()
 	{
+		// Awake and the OnEnable right after it both attach; the handlers are taken off first so
+		// each is attached once.
+		DisableListeners();
 		_advertising.PropBannerAdFailedToLoadEvent += new System.EventHandler(BannerAdFailedToLoad);
 		_advertising.PropBannerAdLoadedEvent += new System.EventHandler(BannerAdLoaded);
 		_advertising.PropVideoAdDismissedEvent += new System.EventHandler<PropVideoAdFinishedEventArgs>(VideoAdDismissed);

@@ -128,6 +128,12 @@ public class AdvertisingManager : MonoBehaviour
 		}
 	}
 
+	private void OnDestroy()
+	{
+		// The click event is static, so a destroyed manager must leave it.
+		MoPubAndroidManager.onAdClickedEvent -= OnAdClickedEvent;
+	}
+
 	#endregion
 
 

@@ -102,6 +102,27 @@ namespace Pants.Tests
 				Assert.Contains(ads.InHouseAds320x50, banner => banner.position.y < 960);
 				AdvertisingManager.Advertising.RefreshInHouseAd();
 			}
+
+			// A new size lays its banners out once and shows them.
+			AdvertisingManager.Advertising.AddBannerAdDataToDatabase(new PropBannerAdData(PropBannerAdSize.Size728x90, new[] { string.Empty }, new[] { PropBannerAdPosition.TopCenter }));
+			AdvertisingManager.Advertising.ShowBannerAd(PropBannerAdSize.Size728x90);
+			Assert.True(ads.InHouseAds728x90[0].position.y < 3000);
+			// A banner shown at a position sits inside the screen, whatever the camera's size.
+			Camera.main.orthographicSize = 5;
+			AdvertisingManager.Advertising.ShowBannerAd(PropBannerAdSize.Size320x50, PropBannerAdPosition.BottomCenter);
+			Transform shown = ads.InHouseAds320x50.First(banner => banner.position.y < 3000);
+			Assert.Equal(960 * 50 / 320f / 2, Camera.main.WorldToScreenPoint(shown.position).y, 0);
+		}
+
+		[Fact]
+		public void AnAdvertisingManagerLoadedAgainGivesWayToTheOneThatStays()
+		{
+			PropAdvertisingManager first = new GameObject("PropAdvertisingManager").AddComponent<PropAdvertisingManager>();
+			PropAdvertisingManager again = new GameObject("PropAdvertisingManager").AddComponent<PropAdvertisingManager>();
+			Player.Frame();
+
+			Assert.Equal(first, PropAdvertisingManager.Instance);
+			Assert.True(again == null);
 		}
 
 		/// <summary>

@@ -256,7 +256,7 @@ namespace Pants
 
 			for(int i = 0; i < lineTackles.Length; ++i) lineTackles[i].Move(deltas);
 
-				Game.SoundManager.SFXClothesLine.Play();
+				if(deltas != 0) Game.SoundManager.SFXClothesLine.Play();
 
 			bool right = true;
 			if(deltas == 0) return;

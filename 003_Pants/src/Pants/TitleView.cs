@@ -131,7 +131,8 @@ namespace Pants
 			pgsLeaderboard.scoresLoaded += ScoresLoaded;
 
 			// The first request is for today; ScoresLoaded then requests all-time, so the two
-			// loads run in that order.
+			// loads run in that order each time the title opens.
+			scope = PropLeaderboardTimeScope.Scope.Today;
 			PropLeaderboardsManager.Implementation.UpdateLeaderboard(roundScoreId, scope);
 
 			StartCoroutine("CycleScores");
@@ -147,8 +148,9 @@ namespace Pants
 
 		/// <summary>
 		/// Today's load keeps its first entry and chains the all-time request; the all-time load
-		/// keeps its first entry and stops. Scope stays AllTime from then on, so later loads, e.g.
-		/// after sign-in, only refresh worldsBest.
+		/// keeps its first entry and stops. A load with no entries leaves no best for its scope.
+		/// Scope stays AllTime until the title opens again, so later loads, e.g. after sign-in, only
+		/// refresh worldsBest.
 		/// </summary>
 		void ScoresLoaded(object sender, System.EventArgs args)
 		{
@@ -156,7 +158,7 @@ namespace Pants
 			{
 				List<PropLeaderboardsScore> scores = PropLeaderboardsManager.Implementation.GetLeaderboard(roundScoreId);
 
-				todaysBest = (PropLeaderboardsScore)scores[0];
+				todaysBest = scores != null && scores.Count > 0 ? (PropLeaderboardsScore)scores[0] : null;
 
 				scope = PropLeaderboardTimeScope.Scope.AllTime;
 				PropLeaderboardsManager.Implementation.UpdateLeaderboard(roundScoreId, scope);
@@ -165,7 +167,7 @@ namespace Pants
 			{
 				List<PropLeaderboardsScore> scores = PropLeaderboardsManager.Implementation.GetLeaderboard(roundScoreId);
 
-				worldsBest = (PropLeaderboardsScore)scores[0];
+				worldsBest = scores != null && scores.Count > 0 ? (PropLeaderboardsScore)scores[0] : null;
 			}
 		}
 
