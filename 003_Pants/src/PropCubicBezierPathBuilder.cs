@@ -33,21 +33,21 @@ public class PropCubicBezierPathBuilder : MonoBehaviour{
 
 		
 		var prevPoint = path.Interpolate(0f);
-		// Samples t in steps of 1 / resolution and joins each sample to the previous one.
-		for (int i = 1; i < resolution; i++){
+		// Samples t in steps of 1 / resolution, up to 1, and joins each sample to the previous one.
+		for (int i = 1; i <= resolution; i++){
 			Debug.Log("Draw" + i);
 			var t = i / (float)resolution;
 			var point = path.Interpolate(t);
 			Gizmos.color = Color.Lerp(colorStart, colorEnd, t);
-			Gizmos.DrawLine(prevPoint, point);
+			Gizmos.DrawLine(prevPoint + pos, point + pos);
 			prevPoint = point;
 		}
 
 		Gizmos.color = Color.gray;
 		for (int i = 0; i < path.CurveCount; i++){
 			var curve = path.Curves[i];
-			Gizmos.DrawLine(curve.p0, curve.p1);
-			Gizmos.DrawLine(curve.p2, curve.p3);
+			Gizmos.DrawLine(curve.p0 + pos, curve.p1 + pos);
+			Gizmos.DrawLine(curve.p2 + pos, curve.p3 + pos);
 		}
 	}
 

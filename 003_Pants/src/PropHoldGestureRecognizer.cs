@@ -25,15 +25,14 @@ public class PropHoldGestureRecognizer : PropGestureRecognizer
 	/// Implementation test
 	/// </summary>
 	/// <param name='t'>
-	/// Any touch is accepted as a candidate.
+	/// An unconsumed, active touch, on this object's collider when collision is required.
 	/// </param>
 	/// <returns>
 	/// The candidate.
 	/// </returns>
     protected override bool TouchCandidate(PropGestureTouch t)
     {
-		// Accepts any touch, even one that is consumed, inactive or off this collider.
-		return true;
+		return base.TouchCandidate(t);
     }
 	
 	/// <summary>

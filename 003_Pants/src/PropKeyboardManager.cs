@@ -57,7 +57,7 @@ public class PropKeyboardManager: MonoBehaviour
 #if UNITY_EDITOR
 			// No keyboard support in the editor.
 #else
-			KeyBoard = TouchScreenKeyboard.Open(text, type);
+			KeyBoard = TouchScreenKeyboard.Open(text, type, autoCorrect, multiLine, secure, alert, placeHolder);
 #endif
 		}
 		else

@@ -329,8 +329,8 @@ public abstract class PropMeshGenerator : MonoBehaviour {
 		float rads = 0f;
 		
 		int centerIndex = points + 1;
-		// The centre takes rect.center with z of 0, while rim points use frame.center.z.
-		newVertices[centerIndex] = (Vector3)rect.center;
+		// The centre and the rim points all lie at frame.center.z.
+		newVertices[centerIndex] = new Vector3(rect.center.x, rect.center.y, frame.center.z);
 		newUV[centerIndex] = uvRect.center;
 		newNormals[centerIndex] = new Vector3(0f, 0f, -1f);
 		

@@ -76,9 +76,9 @@ public abstract class PropMeshModifier : MonoBehaviour
 					}
 				}
 				
-				// With no linked vertex inside, the position is still clamped but the UV is left
-				// as it was.
-				if (closestVertexIndex == -1)
+				// With no linked vertex inside, or no UVs, the position is still clamped but no UV
+				// moves.
+				if (closestVertexIndex == -1 || uvs.Length == 0)
 				{
 					continue;
 				}
@@ -364,6 +364,7 @@ public abstract class PropMeshModifier : MonoBehaviour
 		}
 		
 		mesh.vertices = vertices;
+		mesh.RecalculateBounds();
 	}
 
 	/// <summary>

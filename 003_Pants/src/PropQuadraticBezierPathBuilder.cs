@@ -25,13 +25,13 @@ public class PropQuadraticBezierPathBuilder : MonoBehaviour{
 			Gizmos.DrawSphere(points[i] + pos, 0.25f);
 		}
 		
-		// Draws the curve by sampling t in steps of 1 / resolution.
+		// Draws the curve by sampling t in steps of 1 / resolution, up to 1.
 		var prevPoint = path.Interpolate(0f);
-		for (int i = 1; i < resolution; i++){
+		for (int i = 1; i <= resolution; i++){
 			var t = i / (float)resolution;
 			var point = path.Interpolate(t);
 			Gizmos.color = Color.Lerp(colorStart, colorEnd, t);
-			Gizmos.DrawLine(prevPoint, point);
+			Gizmos.DrawLine(prevPoint + pos, point + pos);
 			prevPoint = point;
 		}
 
@@ -39,8 +39,8 @@ public class PropQuadraticBezierPathBuilder : MonoBehaviour{
 		Gizmos.color = Color.gray;
 		for (int i = 0; i < path.CurveCount; i++){
 			var curve = path.Curves[i];
-			Gizmos.DrawLine(curve.p0, curve.p1);
-			Gizmos.DrawLine(curve.p1, curve.p2);
+			Gizmos.DrawLine(curve.p0 + pos, curve.p1 + pos);
+			Gizmos.DrawLine(curve.p1 + pos, curve.p2 + pos);
 		}
 	}
 

@@ -186,11 +186,10 @@ public class PropRadioButtonScrollList : MonoBehaviour
 			// add a new button to the scroll list for each counted button
 			for(int i=0;i<ButtonCount;i++)
 			{
-				// IDs come from the loop index, and items are read back by that same index. This
-				// only lines up when ObjectContents starts out empty.
+				// IDs come from the loop index; each new instance gets its own.
 				GameObject g = (GameObject)Instantiate(ButtonPrefab);
 				ScrollList.ObjectContents.Add(g);
-				PropRadioButton propRadioButton = ScrollList.ObjectContents[i].GetComponent<PropRadioButton>();
+				PropRadioButton propRadioButton = g.GetComponent<PropRadioButton>();
 				
 				if(propRadioButton!=null)
 				{

@@ -162,15 +162,15 @@ public class PropScrollArea : MonoBehaviour {
 			return _offset;
 		}
 		set {
-			// The equality check is against Scroller's actual position, not _offset. Values are
-			// clamped to the bounce range, so a drag can go past the edges by up to the bounce
-			// margin.
-			if ( Scroller.localPosition.x == value.x && Scroller.localPosition.y == value.y ) {
+			// Values are clamped to the bounce range, so a drag can go past the edges by up to the
+			// bounce margin. The equality check is against Scroller's actual position, not _offset,
+			// after the clamp, so a narrowed range still moves the scroller.
+			float x = Mathf.Clamp( value.x , _minBounce.x , _maxBounce.x );
+			float y = Mathf.Clamp( value.y , _minBounce.y , _maxBounce.y );
+			if ( Scroller.localPosition.x == x && Scroller.localPosition.y == y ) {
 				return;
 			}
 			
-			float x = Mathf.Clamp( value.x , _minBounce.x , _maxBounce.x );
-			float y = Mathf.Clamp( value.y , _minBounce.y , _maxBounce.y );
 			_offset = new Vector2( x , y );
 			Scroller.localPosition = _offset;
 			UpdateVisibleItems();
@@ -248,6 +248,7 @@ public class PropScrollArea : MonoBehaviour {
 	}
 	
 	protected virtual void DisconnectComponents() {
+		PanRecognizer.gestureRecognizerEventHandler = null;
 		DisconnectView();
 	}
 	
@@ -408,6 +409,7 @@ public class PropScrollArea : MonoBehaviour {
 		if ( PanRecognizer.state == PropGestureRecognizerState.Began && ScreenRect.Contains( PanRecognizer.gestureTouches[0].position ) ) {
 			if ( _animator != null && _animator.AnimationControl.IsPlaying() ) {
 				_animator.AnimationControl.Stop();
+				_animator = null;
 			}
 			_userInteraction = true;
 			_velocity = PanRecognizer.deltaTranslation;

@@ -259,7 +259,7 @@ public class PropScrollListView : PropScrollArea {
 		}
 		
 		// loop through each object in our property and convert them to our scroll view items
-		foreach ( GameObject listObject in ObjectContents ) {
+		foreach ( GameObject listObject in new List<GameObject>( ObjectContents ) ) {
 			bool didFindItem = false;
 			
 			if ( listObject != null ) {
@@ -280,14 +280,13 @@ public class PropScrollListView : PropScrollArea {
 					}
 				}
 				
-				// The object is removed and the method returns at once, so the list is not
-				// enumerated after the change. Later objects are skipped and ScrollSize is not
-				// updated on this pass.
+				// The object is removed from the list, which is walked through a copy, and the
+				// later objects are still added.
 				if ( !didFindItem ) {
 					// the object in our property does not have the right components attached to it
 					Debug.LogError( listObject.name + " does not have a script that implements IScrollViewItem" );
 					ObjectContents.Remove( listObject );
-					return;
+					continue;
 				}
 			}
 		}

@@ -62,21 +62,19 @@ public class PropSplinePathBuilder : MonoBehaviour
 			// across the range of points
 			Gizmos.color = Color.Lerp( color1, color2,
 				((float)i) / ((float)points.Count-1));
-			// Points are drawn offset by the local position, while the curve below is drawn from
-			// the path as interpolated, with no offset added.
+			// Points and the curve below are both drawn offset by the local position.
 			Gizmos.DrawSphere(localOffset+points[i],0.25f);
 		}
 
 		// Draw a series of line segments across the path
 		// to represent the way the actual path will look
 		Vector3 prev = path.Interpolate( 0.0f );
-		// The loop stops at resolution-1, so the last segment ends at alpha
-		// (resolution-1)/resolution; with 100 that is 0.99, not 1.0.
-		for ( int i = 1; i < resolution; i++ ) {
+		// The last segment ends at alpha 1.0, the path's end.
+		for ( int i = 1; i <= resolution; i++ ) {
 			float alpha = ((float)i) / ((float)resolution);
 			Vector3 next = path.Interpolate( alpha ); 
 			Gizmos.color = Color.Lerp( color1, color2, alpha ); 
-			Gizmos.DrawLine(prev,next);
+			Gizmos.DrawLine(localOffset+prev,localOffset+next);
 			prev = next;
 		}
 	}

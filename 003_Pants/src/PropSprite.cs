@@ -147,12 +147,12 @@ public class PropSprite: MonoBehaviour
 			{
 				filter.sharedMesh.Clear();
 				UnityEngine.Object.DestroyImmediate(filter.sharedMesh);
+				filter.sharedMesh = null;
 			}
 			else
 			{
 				UnityEngine.Object.DestroyImmediate(filter);
 			}
-			filter.sharedMesh = null;
 		}
 		
 		filter = null;
@@ -220,12 +220,12 @@ public class PropSprite: MonoBehaviour
 		if (atlasIndex >= AtlasNames.Count)
 			PadAtlasNames(atlasIndex + 1);
 
-		// The event fires before the name is stored, so listeners reading AtlasNames or Atlas
-		// still see the old name.
-		if (atlasIndex == Index && currentAtlasChanged != null)
-			currentAtlasChanged(this);
-
 		// Set the atlas name at the target index.
 		AtlasNames[atlasIndex] = atlasName;
+
+		// The event fires after the name is stored, so listeners reading AtlasNames or Atlas see
+		// the new name.
+		if (atlasIndex == Index && currentAtlasChanged != null)
+			currentAtlasChanged(this);
 	}
 }

@@ -113,9 +113,9 @@ public class PropSpriteView : MonoBehaviour
             {
                 this.DisconnectMeshGenerator();
                 // The old generator component is destroyed, not just detached, so only one
-                // generator stays on the object. Destroy is the runtime call, although this class
-                // also runs in edit mode.
-                Destroy(_meshGenerator);
+                // generator stays on the object. Edit mode, where Destroy is not allowed, destroys
+                // it at once.
+                if (Application.isPlaying) Destroy(_meshGenerator); else DestroyImmediate(_meshGenerator);
             }
             _meshGenerator = value;
             if (_meshGenerator != null)

@@ -97,11 +97,12 @@ public class PropSquareSpriteJoyStick : PropSpriteJoyStick
             if (mesh == null || mesh.vertexCount == 0)
             {
                 // With no background mesh the trigger area is disabled and Range is left as it
-                // was. Nothing in this class enables it again.
+                // was, until a mesh with vertices enables it again below.
                 this.TriggerArea.enabled = false;   
                 return;
             }
                 
+            TriggerArea.enabled = true;
             TriggerArea.center = mesh.bounds.center + TriggerAreaOffset;
             TriggerArea.size = mesh.bounds.size + TriggerAreaPadding;
             

@@ -150,9 +150,10 @@ public class PropTextField : MonoBehaviour, IPropKeyboard {
 	{
 		// The text's frame is the field's, inset on the left and right.
 		Bounds f = new Bounds (View.Frame.center, View.Frame.size);
-		// The cast throws if the mesh generator is not a nine-slice generator.
-		f.min = View.Frame.center - View.Frame.extents + new Vector3 (((PropNineSliceSpriteMeshGenerator)MeshGenerator).Left, 0, 0);
-		f.max = View.Frame.center + View.Frame.extents - new Vector3 (((PropNineSliceSpriteMeshGenerator)MeshGenerator).Left, 0, 0);
+		// Only a nine-slice generator has a left inset; any other generator gives none.
+		float left = MeshGenerator is PropNineSliceSpriteMeshGenerator ? ((PropNineSliceSpriteMeshGenerator)MeshGenerator).Left : 0;
+		f.min = View.Frame.center - View.Frame.extents + new Vector3 (left, 0, 0);
+		f.max = View.Frame.center + View.Frame.extents - new Vector3 (left, 0, 0);
 		Text.Frame = f;
 		// The label always shows upper case while the keyboard is seeded with the text as typed,
 		// so reopening the keyboard keeps the original casing.
@@ -292,8 +293,7 @@ public class PropTextField : MonoBehaviour, IPropKeyboard {
 	
 	protected virtual void TextFieldActivated(PropControl propControl, PropGestureTouch propGestureTouch)
 	{
-		// Passes the Default keyboard type rather than the KeyboardType field.
-		PropKeyboardManager.SetInputControl(this, KeyboardPrePopulateText, TouchScreenKeyboardType.Default, KeyboardAutocorrection, KeyboardMultiline, KeyboardSecure, KeyboardAlert, KeyboardTextPlaceholder);
+		PropKeyboardManager.SetInputControl(this, KeyboardPrePopulateText, KeyboardType, KeyboardAutocorrection, KeyboardMultiline, KeyboardSecure, KeyboardAlert, KeyboardTextPlaceholder);
 	}
 	
 	protected virtual void TextMeshChanged(PropText propText)

@@ -142,10 +142,12 @@ public class PropToggleSpriteButton : MonoBehaviour {
 	}
 
 	protected virtual void DisconnectControl() {
-		// Clears stateChanged and releaseAsButton, not the press and dragExit handlers that
+		// Clears stateChanged and releaseAsButton, and the press and dragExit handlers that
 		// ConnectControl sets.
 		Control.stateChanged = null;
 		Control.releaseAsButton = null;
+		Control.press = null;
+		Control.dragExit = null;
 	}
 	
 	protected virtual void ConnectControlTrigger() {
@@ -157,8 +159,9 @@ public class PropToggleSpriteButton : MonoBehaviour {
 	}
 	
 	protected virtual void ConnectSpriteView() {
-		// Added with +=, but DisconnectSpriteView never removes it, so each enable adds one more
-		// handler.
+		// Taken off first, as the first read of SpriteView already connects, so it is added once;
+		// DisconnectSpriteView removes it.
+		SpriteView.generatedMesh -= this.MeshGenerated;
 		SpriteView.generatedMesh += this.MeshGenerated;
 		SpriteView.viewDidLayout = this.ViewDidLayout;
 		// Forces a layout right away so the mesh frame and trigger area match before the first
@@ -181,6 +184,7 @@ public class PropToggleSpriteButton : MonoBehaviour {
 	}
 	
 	protected virtual void DisconnectSpriteView() {
+		SpriteView.generatedMesh -= this.MeshGenerated;
 		SpriteView.viewDidLayout = null;
 	}
 	#endregion

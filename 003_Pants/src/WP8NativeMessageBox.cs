@@ -7,12 +7,19 @@ using Essentials;
 public class WP8NativeMessageBox : MonoBehaviour
 {
     private string results = string.Empty;
+    private System.Action<int> showResult;
         
     void Awake()
     {
-        MessageBox.messageBoxShowResult += (int button) => {
+        MessageBox.messageBoxShowResult += showResult = (int button) => {
             results = button == 1 ? "Button Pressed: Ok" : "Button Pressed: Cancel";
         };
+    }
+
+    void OnDestroy()
+    {
+        // The event is static, so the screen leaves it when destroyed.
+        MessageBox.messageBoxShowResult -= showResult;
     }
     
     void OnGUI()

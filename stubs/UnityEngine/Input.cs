@@ -148,7 +148,7 @@ namespace UnityEngine
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
 		{
 			open = new TouchScreenKeyboard { text = text, active = true };
-			Debug.Log("TouchScreenKeyboard open: \"" + text + "\"");
+			Debug.Log("TouchScreenKeyboard open: \"" + text + "\" " + type + (autocorrection ? "" : " no-autocorrect") + (multiline ? " multiline" : "") + (secure ? " secure" : "") + (alert ? " alert" : "") + (textPlaceholder != "" ? " placeholder \"" + textPlaceholder + "\"" : ""));
 			return open;
 		}
 

@@ -20,6 +20,17 @@ namespace Pants.Tests
 			}
 		}
 
+		/// <summary>
+		/// Leaves the mesh it modifies empty.
+		/// </summary>
+		private class Emptying : PropMeshModifier
+		{
+			public override void ModifyMesh(Mesh mesh)
+			{
+				mesh.Clear();
+			}
+		}
+
 		private static GameObject At(string name, float x, float y)
 		{
 			GameObject go = new GameObject(name);
@@ -62,7 +73,12 @@ namespace Pants.Tests
 		public void JoyStickDragGivesItsValueAndReleaseRecentresIt()
 		{
 			PropSquareSpriteJoyStick stick = At("Stick", 320, 480).AddComponent<PropSquareSpriteJoyStick>();
+			// A background mesh left empty by one build turns the trigger area off until the next build.
+			Emptying emptying = stick.Background.gameObject.AddComponent<Emptying>();
+			stick.Background.MeshGenerator.MeshModifiers.Add(emptying);
 			Pictures(stick.Background, stick.Thumb);
+			stick.Background.MeshGenerator.MeshModifiers.Remove(emptying);
+			stick.Background.MeshGenerator.GenerateMesh();
 			System.Collections.Generic.List<Vector2> seen = new System.Collections.Generic.List<Vector2>();
 			stick.valueChanged = s => seen.Add(s.Value);
 			Player.Frame();
@@ -80,10 +96,14 @@ namespace Pants.Tests
 			PropTextField field = At("Field", 320, 480).AddComponent<PropTextField>();
 			Atlas(field.Sprite, "field");
 			field.MeshGenerator.GenerateMesh();
+			field.KeyboardType = TouchScreenKeyboardType.NumberPad;
+			field.KeyboardSecure = true;
+			field.KeyboardTextPlaceholder = "PIN";
 			Player.Frame();
 
 			Player.Tap("Field");
 			Assert.True(TouchScreenKeyboard.visible);
+			Assert.Contains("TouchScreenKeyboard open: \"\" NumberPad no-autocorrect secure placeholder \"PIN\"", Log.ToString());
 			Player.Type("hello");
 
 			Assert.Equal("HELLO", field.Text.Text);
@@ -93,6 +113,13 @@ namespace Pants.Tests
 			Assert.True(shown.size.x > 0);
 			Assert.InRange(shown.min.x, field.View.Frame.min.x, shown.max.x);
 			Assert.InRange(shown.max.x, shown.min.x, field.View.Frame.max.x);
+
+			// A field drawn by a plain rectangle generator takes its text too.
+			GameObject plain = At("Plain", 320, 200);
+			plain.AddComponent<PropRectSpriteMeshGenerator>();
+			PropTextField plainField = plain.AddComponent<PropTextField>();
+			plainField.SetText("hi");
+			Assert.Equal("HI", plainField.Text.Text);
 		}
 
 		[Fact]
@@ -114,6 +141,9 @@ namespace Pants.Tests
 			Player.Drag(500, 480, 450, 480, 1);
 			Player.Step(2);
 			Assert.Equal(-640, tiles.Offset.x, 0);
+			// A scroll size that shrinks under the offset brings the offset back into range.
+			tiles.ScrollSize = new Vector2(640, 960);
+			Assert.Equal(-640 * tiles.Bounce.x, tiles.Offset.x, 0);
 		}
 
 		[Fact]

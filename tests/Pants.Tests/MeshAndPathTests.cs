@@ -43,6 +43,14 @@ namespace Pants.Tests
 			Assert.Contains(new Vector2(8 / 64f, 1 - 8 / 64f), nineSlice.uv);
 			Assert.Contains(new Vector3(-80, 30, 0), custom.vertices);
 			Assert.Equal(16, array.vertexCount);
+			// A change of the current picture is announced once its name is stored.
+			PropSprite sprite = new GameObject("Sprite").AddComponent<PropSprite>();
+			string announced = null;
+			sprite.currentAtlasChanged = s => announced = s.GetAtlasNameAtIndex(s.Index);
+			sprite.SetAtlasNameAtIndex("picture", 0);
+			Assert.Equal("picture", announced);
+			// An oval at a depth is flat: its centre lies at the rim's depth.
+			Assert.All(PropMeshGenerator.CreateOval(new Bounds(new Vector3(0, 0, 5), new Vector3(64, 64, 0))).vertices, v => Assert.Equal(5, v.z));
 		}
 
 		[Fact]
@@ -55,13 +63,16 @@ namespace Pants.Tests
 			Mesh moved = Generate<PropRectSpriteMeshGenerator>(g => g.MeshModifiers.Add(Modifier<PropTransformMeshModifier>(g, m => { m.Position = new Vector3(10, 0, 0); m.Scale = new Vector3(2, 1, 1); })));
 
 			Assert.Equal(new Vector3(32, 64, 0), clamped.bounds.size);
-			rotated.RecalculateBounds();
 			Assert.Equal(32, rotated.bounds.size.x, 3);
 			Assert.Equal(64, rotated.bounds.size.y, 3);
 			Assert.NotEqual(new Vector3(64, 64, 0), sheared.bounds.size);
 			Assert.NotEqual(new Vector3(64, 64, 0), tapered.bounds.size);
 			Assert.Equal(new Vector3(10, 0, 0), moved.bounds.center);
 			Assert.Equal(new Vector3(128, 64, 0), moved.bounds.size);
+			// A mesh with no UVs is clamped all the same.
+			Mesh bare = new Mesh { vertices = new[] { new Vector3(-50, 0, 0), new Vector3(0, 10, 0), new Vector3(0, -10, 0) }, triangles = new[] { 0, 1, 2 } };
+			PropMeshModifier.ClampMesh(bare, new Bounds(Vector3.zero, new Vector3(40, 40, 0)));
+			Assert.Equal(-20, bare.bounds.min.x);
 		}
 
 		private static PropMeshModifier Modifier<T>(Component on, System.Action<T> setUp) where T : PropMeshModifier

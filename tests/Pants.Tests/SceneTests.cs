@@ -36,6 +36,14 @@ namespace Pants.Tests
 			Assert.Equal(ToggleButtonState.Active, raised.NewState);
 			Assert.Equal("These are", raised.Text);
 			Assert.Equal(ToggleButtonState.Active, list.ButtonStates[0]);
+
+			// Buttons made from a prefab each get their own id, and a reset takes every button away.
+			list.ButtonPrefab = list.ScrollList.ObjectContents[0];
+			list.CreateListFromPrefab();
+			Assert.Equal(3, list.ScrollList.ObjectContents[list.ButtonCount + 3].GetComponent<PropRadioButton>().IDNum);
+			list.ResetScrollList();
+			Player.Frame();
+			Assert.Equal(0, list.ScrollList.Scroller.childCount);
 		}
 
 		[Fact]

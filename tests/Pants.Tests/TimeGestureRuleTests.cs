@@ -21,6 +21,12 @@ namespace Pants.Tests
 			GameObject go = new GameObject("Gestures");
 			List<PropGestureRecognizerState> hold = Record(go.AddComponent<PropHoldGestureRecognizer>());
 			List<PropGestureRecognizerState> longPress = Record(go.AddComponent<PropLongPressGestureRecognizer>());
+			// A hold that requires its collider starts no gesture for a touch off it.
+			GameObject boxed = new GameObject("Boxed");
+			boxed.AddComponent<BoxCollider>().size = new Vector3(10, 10, 1);
+			PropHoldGestureRecognizer boxedHold = boxed.AddComponent<PropHoldGestureRecognizer>();
+			boxedHold.requireCollision = true;
+			List<PropGestureRecognizerState> offCollider = Record(boxedHold);
 			Player.Frame();
 
 			Player.Drag(300, 300, 300, 300, 1);
@@ -31,6 +37,7 @@ namespace Pants.Tests
 			Assert.Equal(PropGestureRecognizerState.Began, longPress[0]);
 			Assert.Equal(PropGestureRecognizerState.Ended, longPress[longPress.Count - 1]);
 			Assert.InRange(longPress.Count, 10, 20);
+			Assert.Empty(offCollider);
 		}
 
 		[Fact]
