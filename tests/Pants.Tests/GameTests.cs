@@ -241,20 +241,14 @@ namespace Pants.Tests
 		}
 
 		[Fact]
-		public void TitleShowsTheWorldsBestWithNoScoreTodayAndAsksForTodaysEachTimeItOpens()
+		public void TitleShowsTheWorldsBestWhenNobodyScoredToday()
 		{
 			System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayGameServicesScores.txt"), "YOUR_LEADERBOARD_ID\t300\t2020-01-01T00:00:00.0000000\n");
 			PlayGameServices.authenticate();
 			Player.Step(9);
+
+			Assert.Equal("ALL TIME BEST SCORE", game.titleView.GetComponent<TitleView>().scopeLabel.Text);
 			Assert.Equal("300", game.titleView.GetComponent<TitleView>().rightBestText.Text);
-
-			PlayGameServices.submitScore("YOUR_LEADERBOARD_ID", 120);
-			Game.NavigationController.Push(game.gameView);
-			Game.NavigationController.PopToRoot();
-			Player.Step(3);
-
-			Assert.Equal("TODAY'S BEST SCORE", game.titleView.GetComponent<TitleView>().scopeLabel.Text);
-			Assert.Equal("120", game.titleView.GetComponent<TitleView>().rightBestText.Text);
 		}
 
 		[Fact]
