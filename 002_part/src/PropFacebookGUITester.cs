@@ -15,9 +15,9 @@ public class PropFacebookGUITester : MonoBehaviourGUI
 	{
 		int x = 10;
 		int y = 10;
-		GUILayout.BeginArea(new Rect(x,y,PropFacebookGUITester._buttonWidth,(_buttonHeight*5)));
+		GUILayout.BeginArea(new Rect(x,y,_buttonWidth,(_buttonHeight*5)));
 		
-		GUILayoutOption[] layoutOptions = new GUILayoutOption[] { GUILayout.Width(PropFacebookGUITester._buttonWidth), GUILayout.Height(PropFacebookGUITester._buttonHeight) };
+		GUILayoutOption[] layoutOptions = new GUILayoutOption[] { GUILayout.Width(_buttonWidth), GUILayout.Height(_buttonHeight) };
 		
 		if(GUILayout.Button("Initialize Facebook", layoutOptions))
 		{

@@ -37,9 +37,7 @@ public class PropLeaderboardsGUITester : MonoBehaviourGUI
 		// Get active leaderboard scores.
 		if(GUI.Button(new Rect(x, y += padButtonHeight, buttonWidth, buttonHeight), "Get Leaderboard"))
 		{
-			List<PropLeaderboardsScore> scores = null; 
-			
-			scores = PropLeaderboardsManager.GetLeaderboard(AndroidLeaderboardId);
+			List<PropLeaderboardsScore> scores = PropLeaderboardsManager.GetLeaderboard(AndroidLeaderboardId);
 			
 			// Covers both a null result and an empty list.
 			if(scores != null && scores.Count > 0)
