@@ -73,7 +73,7 @@ namespace Pants
             gameObject.transform.parent = parent;
             gameObject.transform.localPosition = Vector3.zero;
             // Each subclass Awake overwrites this layer with its own.
-            gameObject.layer = 10;
+            gameObject.layer = (int)Layers.Clothes;
 
             Clothes clothes;
 

@@ -24,7 +24,7 @@ namespace Pants
             boxCollider.center = new Vector3(0, -30);
             boxCollider.isTrigger = true;
 
-            gameObject.layer = 14;
+            gameObject.layer = (int)Layers.ClothesPants;
         }
         public override ClothingInfo ClothingInfo
         {

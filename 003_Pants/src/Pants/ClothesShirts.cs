@@ -19,7 +19,7 @@ namespace Pants
             // Centred 25 below the origin, so the 50-tall trigger hangs down from the origin.
             boxCollider.center = new Vector3(0, -25);
             boxCollider.isTrigger = true;
-            gameObject.layer = 13;
+            gameObject.layer = (int)Layers.ClothesShirt;
         }
 
         public override ClothingInfo ClothingInfo
