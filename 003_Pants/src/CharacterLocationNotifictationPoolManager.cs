@@ -56,9 +56,9 @@ public class CharacterLocationNotifictationPoolManager : GenericPoolManager<Pant
 	{
 		// Built from code rather than a prefab, so the component starts with its defaults.
 		GameObject gameObject = new GameObject("CharacterLocationNotification");
-		Pants.CharacterLocationNotification  character = gameObject.AddComponent<Pants.CharacterLocationNotification>();
+		Pants.CharacterLocationNotification  notification = gameObject.AddComponent<Pants.CharacterLocationNotification>();
 		
-		return character;
+		return notification;
 	}
 	
 	#endregion // Private Functions

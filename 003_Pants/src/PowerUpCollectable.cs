@@ -17,11 +17,11 @@ public class PowerUpCollectable : MonoBehaviour
         TrackedStats.CollectedPowerUpType = (int)powerUpType;
         TrackedStats.CollectedLavaLamp = 1;
         
-        var prefab = Instantiate(Resources.Load("LavaLampPowerUp"),
+        var lavaLamp = Instantiate(Resources.Load("LavaLampPowerUp"),
             transform.position, transform.rotation) as GameObject;
 
         // go to PowerUpPosition
-        var lavaLampT = prefab.transform;
+        var lavaLampT = lavaLamp.transform;
             
         // Keeps this object's z so only x and y move toward the slot.
         lavaLampT.MoveTo(new Vector3(Game.PowerUpPosition.x,
@@ -31,8 +31,8 @@ public class PowerUpCollectable : MonoBehaviour
         animator.animatorDidComplete = OnAnimationDidComplete;
             
         // The parent is the cart object, so hiding it hides this collectable with it.
-        var cartPrefab = transform.parent;
-        cartPrefab.gameObject.SetActive(false);
+        var cart = transform.parent;
+        cart.gameObject.SetActive(false);
         
         // Sound, analytics and the bum's run only fire while exitScreenSpeed is under 2, so a
         // collect during a fast exit skips them.
