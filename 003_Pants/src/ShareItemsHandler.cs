@@ -11,60 +11,46 @@ public class ShareItemsHandler : ButtonEvent
 	/// </summary>
 	public enum ActivityType
 	{
-		// 概要:
-		//     This string is used for sharing the image on Facebook.
+		// This string is used for sharing the image on Facebook.
 		UIActivityTypePostToFacebook = 0,
 
-		// 概要:
-		//     This string is used for sharing the image on Twitter.
+		// This string is used for sharing the image on Twitter.
 		UIActivityTypePostToTwitter = 1,
 
-		// 概要:
-		//     This string is used for sharing the image on Sina Weibo.
+		// This string is used for sharing the image on Sina Weibo.
 		UIActivityTypePostToWeibo = 2,
 
-		// 概要:
-		//     This string is used for sharing the image with Message.
+		// This string is used for sharing the image with Message.
 		UIActivityTypeMessage = 3,
 
-		// 概要:
-		//     This string is used for sharing the image Via mail.
+		// This string is used for sharing the image Via mail.
 		UIActivityTypeMail = 4,
 
-		// 概要:
-		//     This string is used for the printing the image.
+		// This string is used for the printing the image.
 		UIActivityTypePrint = 5,
 
-		// 概要:
-		//     This string is used to copy the image to the clipboard.
+		// This string is used to copy the image to the clipboard.
 		UIActivityTypeCopyToPasteboard = 6,
 
-		// 概要:
-		//     This string is used to assign the image to an existing contact.
+		// This string is used to assign the image to an existing contact.
 		UIActivityTypeAssignToContact = 7,
 
-		// 概要:
-		//     This string is used to saving the image the device&apos;s Camera Roll.
+		// This string is used to saving the image the device's Camera Roll.
 		UIActivityTypeSaveToCameraRoll = 8,
 
-		// 概要:
-		//     This string is used for saving the image for later viewing in the Reading List.
+		// This string is used for saving the image for later viewing in the Reading List.
 		UIActivityTypeAddToReadingList = 9,
 
-		// 概要:
-		//     This string is used for sharing the image on Flickr.
+		// This string is used for sharing the image on Flickr.
 		UIActivityTypePostToFlickr = 10,
 
-		// 概要:
-		//     This string is used for sharing the image on Vimeo.
+		// This string is used for sharing the image on Vimeo.
 		UIActivityTypePostToVimeo = 11,
 
-		// 概要:
-		//     This string is user for sharing the image on Tencent Weibo.
+		// This string is user for sharing the image on Tencent Weibo.
 		UIActivityTypePostToTencentWeibo = 12,
 
-		// 概要:
-		//     This string is used for sending the text using AirDrop.
+		// This string is used for sending the text using AirDrop.
 		UIActivityTypeAirDrop = 13,
 	}
 
