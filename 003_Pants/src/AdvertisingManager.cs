@@ -72,7 +72,7 @@ public class AdvertisingManager : MonoBehaviour
 
 		int widthDPI = width;
 		// Converts pixels to density-independent units, e.g. 1536 px at density 2.0 gives 768.
-		widthDPI = (int)((float)widthDPI / DisplayMetricsAndroid.Density);
+		widthDPI = (int)(widthDPI / DisplayMetricsAndroid.Density);
 
 		PropBannerAdSize defaultSize;
 		string[] defaultVendorKeys =  new string[] { string.Empty };

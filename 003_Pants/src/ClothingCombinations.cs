@@ -139,9 +139,7 @@ public class ClothingCombinations: MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		ClothingInfo clothingInfo;
-		
-		clothingInfo = new ClothingInfo();
+		ClothingInfo clothingInfo = new ClothingInfo();
 		
 		clothingInfo.ShirtColor = ShirtColor.Green;
 		clothingInfo.PantsColor = PantsColor.Green;
@@ -218,8 +216,6 @@ public class ClothingCombinations: MonoBehaviour
 	/// </summary>
 	public void AddCombination(ClothingInfo clothingInfo, int points)
 	{
-		ClothingInfo key;
-		
 		if  (clothingInfo.ShirtColor == ShirtColor.Any)
 		{
 			// Starts at 1, so White is never produced from Any.
@@ -324,14 +320,12 @@ public class ClothingCombinations: MonoBehaviour
 			return;
 		}
 		
-		key = clothingInfo;
-		
 		// Keys are kept in insertion order alongside the dictionary.
-		combinationKeys.Add(key);
+		combinationKeys.Add(clothingInfo);
 		
 		// Dictionary.Add throws on a duplicate key, so overlapping combinations that expand to an
 		// equal ClothingInfo stop Awake.
-		combinations.Add(key, points);
+		combinations.Add(clothingInfo, points);
 	}
 	
 	/// <summary>

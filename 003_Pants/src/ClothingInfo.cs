@@ -175,10 +175,10 @@ public class ClothingInfo : System.IEquatable<ClothingInfo>
             numTries--;
             if (numTries <= 0)
             {
-                return (int)min;
+                return min;
             }
         }
-        return (int)randomVal;
+        return randomVal;
     }
 
     public override bool Equals(object obj)

@@ -46,7 +46,7 @@ public class LineController : MonoBehaviour {
 
         for(int i=1; i<=resolution; i++)
         {
-          	lineEnd = splinePath.Interpolate((float)i/(float)resolution);
+          	lineEnd = splinePath.Interpolate((float)i/resolution);
 			// Snaps to an 8-unit grid. For example, 13 becomes 16 and 11 becomes 8.
 			lineEnd.x = Mathf.Round(lineEnd.x/8) * 8;
 			lineEnd.y = Mathf.Round(lineEnd.y/8) * 8;

@@ -180,7 +180,7 @@ public class PropButtonScrollList : MonoBehaviour
 			{
 				GameObject instantiatedButton = (GameObject)Instantiate(ButtonPrefab);
 				
-				ScrollList.ObjectContents.Add((GameObject)instantiatedButton);
+				ScrollList.ObjectContents.Add(instantiatedButton);
 			}
 		}
 		

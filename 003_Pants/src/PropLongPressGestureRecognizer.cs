@@ -12,10 +12,9 @@ public class PropLongPressGestureRecognizer : PropGestureRecognizer
     }
     protected override bool TouchCandidate(PropGestureTouch t)
     {
-		bool result = base.TouchCandidate( t );
         // A touch qualifies only after it has lasted longer than timeTrigger, 0.5 seconds by
         // default.
-        return result && (t.lifeSpan > timeTrigger);
+        return base.TouchCandidate( t ) && (t.lifeSpan > timeTrigger);
     }
     protected override void TouchUpdate(int index)
     {

@@ -29,7 +29,7 @@ public class PropRoulette
         }
 
         int runningSum = 0;        
-        float magicNumber = (RandomValue) * (float)total;
+        float magicNumber = RandomValue * total;
 
         for (int i = 0; i < len; i++)
         {

@@ -284,7 +284,7 @@ public class PropTimer : MonoBehaviour
             TimePassed = calculatedTimePassed;
             TimeRemaining = new TimeSpan(durationInTicks - TimePassed.Ticks);
             // Example: 30 s passed of 120 s gives Progress 0.25.
-            Progress = Mathf.Clamp01((float)TimePassed.Ticks / (float)durationInTicks);
+            Progress = Mathf.Clamp01((float)TimePassed.Ticks / durationInTicks);
 
             if (timeUpdateEvent != null)
             {

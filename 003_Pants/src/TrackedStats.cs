@@ -375,7 +375,7 @@ public class TrackedStats : MonoBehaviour
 		
 		collectedPowerUpType = PlayerPrefs.GetInt("TrackedStats_PowerUpType", 0);
 		
-		notificationClicked = (PlayerPrefs.GetInt("TrackedStats_NotificationClicked", 0) == 1) ? true : false;
+		notificationClicked = PlayerPrefs.GetInt("TrackedStats_NotificationClicked", 0) == 1;
 		
 		updatesViewedVersion = PlayerPrefs.GetFloat("TrackedStats_UpdatesViewedVersion", 0);
 		

@@ -56,7 +56,7 @@ namespace Pants
 		{
 			GameObject g = new GameObject("ClothingLine: " + type.ToString());
 			g.transform.parent = parent;
-			g.layer = 11;
+			g.layer = (int)Layers.Lines;
 			ClothingLine l = g.AddComponent<ClothingLine>();
 			l.type = type;
 			l.spacingModulas = spacingModulas;
@@ -118,13 +118,13 @@ namespace Pants
 			{
 				GameObject obj = new GameObject("Clothing Bucket " + i);
 				obj.transform.parent = clothingContainer;
-				int num = (middle - i) * -1;
-				obj.transform.localPosition = new Vector3(Game.itemSpacing * num, 0, 0);
+				int offset = (middle - i) * -1;
+				obj.transform.localPosition = new Vector3(Game.itemSpacing * offset, 0, 0);
 				ClothingBucket bucket = obj.AddComponent<ClothingBucket>();
 				// A bucket is active when (i % spacingModulas == 0) differs from inverseSpacing.
 				// With 2 and false, the even columns are active. A spacingModulas of zero would
 				// throw here.
-				bucket.Active = !((((i % spacingModulas) == 0) ? true : false) == inverseSpacing);
+				bucket.Active = !(((i % spacingModulas) == 0) == inverseSpacing);
 				clothingBuckets.AddLast(bucket);
 			}
 
@@ -151,7 +151,7 @@ namespace Pants
 		{
 			if(gestureRecognizer == null || gestureRecognizer.state == PropGestureRecognizerState.Ended || gestureRecognizer.state == PropGestureRecognizerState.Failed || gestureRecognizer.state == PropGestureRecognizerState.Cancelled)
 			{
-				totalTranslation = (Vector3) Game.Instance.panGestureRecognizer.translation;
+				totalTranslation = Game.Instance.panGestureRecognizer.translation;
 				Declerate();
 			}
 			else
@@ -201,7 +201,6 @@ namespace Pants
 			float startValue = clothingBuckets.First.Value.transform.localPosition.x;
 			float endValue = startValue + totalDelta;
 
-			float final = endValue;
 			// A release below 1 unit still runs an animator, for 8 s after doubling, but it covers
 			// no distance.
 			if(Mathf.Abs(velocity.x) < 1f) duration = 4;
@@ -210,7 +209,7 @@ namespace Pants
 			if(floatAnimator == null) floatAnimator = gameObject.AddComponent<PropFloatAnimator>();
 
 			floatAnimator.start = startValue;
-			floatAnimator.end = final;
+			floatAnimator.end = endValue;
 			floatAnimator.AnimationControl.duration = duration * 2;
 			floatAnimator.AnimationControl.EaseType = PropEasingEquations.EaseType.easeOutCirc;
 			floatAnimator.animatorDidUpdate = FloatAnimatorDidUpdate;

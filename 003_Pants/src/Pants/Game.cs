@@ -353,7 +353,7 @@ namespace Pants
             // Picks the table entry whose width/height ratio is nearest the screen's. For example,
             // 1080x1920 gives 0.5625, which maps to 568. A ratio of 0.66 lands closest to
             // 0.6666667, which maps to 480.
-            float aspectRatioValue = (float)Screen.width / (float)Screen.height;
+            float aspectRatioValue = (float)Screen.width / Screen.height;
 
             float[] keysArray = new float[cameraHeightBasedOnAspectRatio.Count];
             cameraHeightBasedOnAspectRatio.Keys.CopyTo(keysArray, 0);
@@ -382,9 +382,7 @@ namespace Pants
 
             // Scale from screen pixels to world units. For example, on a 1136-pixel-tall screen
             // with size 568, PanMultiplier is 1.
-            float aw = (Screen.height / 2.0f);
-            float bw = Camera.main.orthographicSize;
-            PanMultiplier = bw / aw;
+            PanMultiplier = Camera.main.orthographicSize / (Screen.height / 2.0f);
 
             // Instance is set only here, so the static accessors must not be used before this
             // Awake runs.
@@ -453,7 +451,7 @@ namespace Pants
 			// instance is not kept.
 			if(TrackedStats.CollectedPowerUpType != (int)PowerUpType.None)
 			{
-				GameObject powerUp = (GameObject) Instantiate(Resources.Load("LavaLampPowerUp"), PowerUpPosition, transform.rotation);
+				Instantiate(Resources.Load("LavaLampPowerUp"), PowerUpPosition, transform.rotation);
 			}
 
 			panGestureRecognizer = gameObject.AddComponent<PropPanGestureRecognizer>();
@@ -837,12 +835,11 @@ namespace Pants
 					DropSpeedMin = sequenceSections[sectionIndex].DropSpeedMin;
 					DropSpeedMax = sequenceSections[sectionIndex].DropSpeedMax;
 
-					float roundedRunTime = spawnDelay;
 					// runTime advances by the delay just chosen, not by frame time, so a section
 					// ends after the sum of its delays reaches Duration, checked only after the
 					// wait.
-					runTime += roundedRunTime;
-					float targetTime = time + roundedRunTime;
+					runTime += spawnDelay;
+					float targetTime = time + spawnDelay;
 
 					// Waits on the scaled Game.time rather than WaitForSeconds, so pausing freezes
 					// the countdown instead of letting spawns pile up behind the pause menu.

@@ -158,7 +158,7 @@ namespace Pants
 			{
 				List<PropLeaderboardsScore> scores = PropLeaderboardsManager.Implementation.GetLeaderboard(roundScoreId);
 
-				todaysBest = scores != null && scores.Count > 0 ? (PropLeaderboardsScore)scores[0] : null;
+				todaysBest = scores != null && scores.Count > 0 ? scores[0] : null;
 
 				scope = PropLeaderboardTimeScope.Scope.AllTime;
 				PropLeaderboardsManager.Implementation.UpdateLeaderboard(roundScoreId, scope);
@@ -167,7 +167,7 @@ namespace Pants
 			{
 				List<PropLeaderboardsScore> scores = PropLeaderboardsManager.Implementation.GetLeaderboard(roundScoreId);
 
-				worldsBest = scores != null && scores.Count > 0 ? (PropLeaderboardsScore)scores[0] : null;
+				worldsBest = scores != null && scores.Count > 0 ? scores[0] : null;
 			}
 		}
 
@@ -334,8 +334,7 @@ namespace Pants
 				else
 				{
 					string key = "mm_Menu_Leaderboard";
-					Dictionary<string, string> dict;
-					dict = new Dictionary<string, string>() 
+					Dictionary<string, string> dict = new Dictionary<string, string>() 
 					{ 
 						{ "Game Over", TrackedStats.GamesPlayed.ToString() }, 
 						{ "Score", TrackedStats.RoundScoreBucket.ToString() },
