@@ -16,6 +16,13 @@ public class PropLeaderboardsPlayGameServices : PropLeaderboardsImplementor
 	protected Dictionary<string, GPGPlayerInfo> _friendsDict = new Dictionary<string, GPGPlayerInfo>();
 	protected Dictionary<string, List<PropLeaderboardsScore>> _allLeaderboards = new Dictionary<string, List<PropLeaderboardsScore>>();
 	protected Dictionary<string, Dictionary<string, long>> _friendsScores = new Dictionary<string, Dictionary<string, long>>();
+	protected Queue<string> _loadingLeaderboardIds = new Queue<string>();
+
+	/// <summary>
+	/// The board whose scores came back last, with scoresLoaded. A reply with no scores names no
+	/// board, so each reply is matched to the oldest load still waiting.
+	/// </summary>
+	public string LoadedLeaderboardId { get; protected set; }
 	#endregion
 	
 	#region Creation/Manager Functions
@@ -128,8 +135,9 @@ public class PropLeaderboardsPlayGameServices : PropLeaderboardsImplementor
 	
 	public override void UpdateLeaderboard(string leaderboardId, PropLeaderboardTimeScope.Scope scope)
 	{
-		// Scores come back through ScoresLoaded. The two false flags are passed to the plugin
-		// unchanged.
+		// Scores come back through ScoresLoaded, in the order the loads were asked for. The two
+		// false flags are passed to the plugin unchanged.
+		_loadingLeaderboardIds.Enqueue(leaderboardId);
 		PlayGameServices.loadScoresForLeaderboard(leaderboardId, scope.ConvertGooglePlay(), false, false);
 	}
 	
@@ -275,6 +283,7 @@ public class PropLeaderboardsPlayGameServices : PropLeaderboardsImplementor
 	{
 		Debug.Log("PropLeaderboardsGameCenter: scoresLoaded / " + scores.Count.ToString() + " score loaded");
 		List<PropLeaderboardsScore> propScores = new List<PropLeaderboardsScore>();
+		LoadedLeaderboardId = _loadingLeaderboardIds.Dequeue();
 
 		for (int i = 0; i < scores.Count; ++i)
 		{
@@ -301,6 +310,7 @@ public class PropLeaderboardsPlayGameServices : PropLeaderboardsImplementor
 	protected void RetrieveScoresFailed(string leaderboardId, string error)
 	{
 		Debug.Log("PropLeaderboardsGameCenter: retrieveScoresFailed: " + error);
+		_loadingLeaderboardIds.Dequeue();
 	}
 	
 	protected void RetrieveScoresForPlayerIdFailed(string error)

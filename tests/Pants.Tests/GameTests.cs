@@ -252,6 +252,17 @@ namespace Pants.Tests
 		}
 
 		[Fact]
+		public void TitleShowsTodaysWorldBestOnTheFirstVisitAfterSignInWhateverTheGamesBoardsAnswerFirst()
+		{
+			System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayGameServicesScores.txt"), "YOUR_LEADERBOARD_ID\t120\t2020-01-01T00:00:00.0000000\nYOUR_LEADERBOARD_ID\t70\t" + System.DateTime.Now.ToString("o") + "\n");
+			PlayGameServices.authenticate();
+			Player.Step(2.5f);
+
+			Assert.Equal("TODAY'S BEST SCORE", game.titleView.GetComponent<TitleView>().scopeLabel.Text);
+			Assert.Equal("70", game.titleView.GetComponent<TitleView>().rightBestText.Text);
+		}
+
+		[Fact]
 		public void ButtonEventPlaysTheButtonSoundAndBounces()
 		{
 			Game.NavigationController.Push(game.gameOverView);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,14 @@ namespace Pants.Tests
 
 		protected Scene()
 		{
+			// The leaderboards backend is static and outlives the engine's reset, which drops the
+			// replies still on their way; each test starts, as the program does, without one.
+			if (PropLeaderboardsManager.Implementation != null)
+			{
+				typeof(PropLeaderboardsPlayGameServices).GetMethod("DisableListeners", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(PropLeaderboardsManager.Implementation, null);
+				typeof(PropLeaderboardsManager).GetField("_implementation", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				typeof(PropLeaderboardsManager).GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			}
 			Player.Reset(_dataPath);
 			Player.Output = Log;
 		}

@@ -148,12 +148,15 @@ namespace Pants
 
 		/// <summary>
 		/// Today's load keeps its first entry and chains the all-time request; the all-time load
-		/// keeps its first entry and stops. A load with no entries leaves no best for its scope.
+		/// keeps its first entry and stops. A load with no entries leaves no best for its scope; the
+		/// replies for other boards, e.g. UpdateAllLeaderboards', are passed over.
 		/// Scope stays AllTime until the title opens again, so later loads, e.g. after sign-in, only
 		/// refresh worldsBest.
 		/// </summary>
 		void ScoresLoaded(object sender, System.EventArgs args)
 		{
+			if (((PropLeaderboardsPlayGameServices)sender).LoadedLeaderboardId != roundScoreId) return;
+
 			if(scope == PropLeaderboardTimeScope.Scope.Today)
 			{
 				List<PropLeaderboardsScore> scores = PropLeaderboardsManager.Implementation.GetLeaderboard(roundScoreId);
