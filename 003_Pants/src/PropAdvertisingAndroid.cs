@@ -422,14 +422,22 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 	#region - in-house implementors -
 
 	/// <summary>
+	/// Before a new size's layout is built: the layout is for this size, so its show call only
+	/// shows it; the last size's banner goes off screen, and its index is not one of the new size's.
+	/// </summary>
+	private void LeaveLastBannerAdSize() {
+		_lastBannerAdSize = _currentBannerAdSize;
+		if (_currentInHouseAds != null && _adIndex >= 0) _currentInHouseAds[_adIndex].position = _hiddenAdLocation;
+		_adIndex = _previousAdIndex = -1;
+	}
+
+	/// <summary>
 	/// Uses the stored _currentBannerAdPosition. It only rebuilds the layout when the size changed
 	/// or no banner exists; otherwise it re-shows or rotates the current banner.
 	/// </summary>
 	private void ShowInHouseBannerAd() {
 		if (_lastBannerAdSize != _currentBannerAdSize) { // check if we need to create a new banner because the ad size changed
-			_lastBannerAdSize = _currentBannerAdSize; // the layout below is for this size, so its show call only shows it
-			if (_currentInHouseAds != null && _adIndex >= 0) _currentInHouseAds[_adIndex].position = _hiddenAdLocation; // the last size's banner goes off screen
-			_adIndex = _previousAdIndex = -1; // and its index is not one of the new size's
+			LeaveLastBannerAdSize();
 			_bannerAdDatabase.BannerCreated = false;
 			InitializeInHouseAds();
 		} else {
@@ -566,9 +574,7 @@ public class PropAdvertisingAndroid : PropAdvertisingImplementor {
 		// or just a position update performed.
 		
 		if (_lastBannerAdSize != _currentBannerAdSize) { // check if we need to create a new banner because the ad size changed
-			_lastBannerAdSize = _currentBannerAdSize; // the layout below is for this size, so its show call only shows it
-			if (_currentInHouseAds != null && _adIndex >= 0) _currentInHouseAds[_adIndex].position = _hiddenAdLocation; // the last size's banner goes off screen
-			_adIndex = _previousAdIndex = -1; // and its index is not one of the new size's
+			LeaveLastBannerAdSize();
 			_bannerAdDatabase.BannerCreated = false;
 			InitializeInHouseAds(position);
 		} else { // otherwise the ad size is the same as the last time we showed an ad
